@@ -12,7 +12,7 @@ public class csBattleStat : MonoBehaviour {
     /// </summary>
     public enum GAME_STATE
     {
-        FIGHT, MOVE, OVER, SHOP, TUTORIAL, HELP,
+        FIGHT, MOVE, OVER, SHOP, TUTORIAL, HELP, BEFORE, WIN, DRAW,
     }
     [HideInInspector]
     public GAME_STATE gState = GAME_STATE.MOVE;

@@ -23,14 +23,14 @@ public class csDungeon : MonoBehaviour
 			case 0:
 				int cls = -8;
 				iconSpr.spriteName = csWords.clsStr + cls;
-				classLbl.text = Linguist.Inst.currentLanguage == Linguist.Language.English
+				classLbl.text = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH
 					? "Defeat the boss\r\nto get " + csInfo.Inst.GetClassName(cls) + " by chance"
 					: "보스를 무찌르면 확률적으로 " + csInfo.Inst.GetClassName(cls) + "을 얻을 수 있습니다";
 				break;
 			case 1:
 				cls = -9;
 				iconSpr.spriteName = csWords.clsStr + cls;
-				classLbl.text = Linguist.Inst.currentLanguage == Linguist.Language.English
+				classLbl.text = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH
 					? "Defeat the boss\r\nto get " + csInfo.Inst.GetClassName(cls) + " by chance"
 					: "보스를 무찌르면 확률적으로 " + csInfo.Inst.GetClassName(cls) + "을 얻을 수 있습니다";
 				break;

@@ -97,7 +97,7 @@ public class csGaugeManager : MonoBehaviour
 
 			if (SA_Singleton<AndroidTwitterManager>.Instance.IsAuthed)
 			{
-				string str = Linguist.Inst.currentLanguage == Linguist.Language.English
+				string str = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH
 					? "Highest combo! " + casheHighest + " in Tales of Clicker Knight RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg"
 					: "나의 최고 기록! " + casheHighest + " 테일즈 오브 클리커 나이트 RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg";
 				SA_Singleton<AndroidTwitterManager>.Instance.Post(str);

@@ -61,7 +61,7 @@ public class csSellsword : MonoBehaviour
             {
                 priceLbl.gameObject.SetActive(false);
                 shareLbl.gameObject.SetActive(true);
-                shareLbl.text = (Linguist.Inst.currentLanguage == Language.ENG)
+                shareLbl.text = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH)
                     ? "Share your Statistics on Twitter"
                     : "발자취를 트위터로 공유하세요";
             }

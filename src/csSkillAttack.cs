@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections;
+
+public class csSkillAttack : MonoBehaviour
+{
+    IEnumerator SkillAttack()
+    {
+        yield break;
+    }
+}
