@@ -6,7 +6,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class csBattleManager : MonoBehaviour {
 
     [HideInInspector]
-    public csPanel[] panelScs = new csPanel[6];
+    public csPanel[] panelScs = new csPanel[5];
     readonly Vector2[] panelVecs = new Vector2[]
     {
         new Vector2(0, 36),
@@ -517,7 +517,7 @@ public class csBattleManager : MonoBehaviour {
 
     void BlockArrange()
     {
-        for (int i = 1; i < 6; i++)
+        for (int i = 1; i < panelScs.Length; i++)
         {
             csPanel newPanelSc = panelScs[i];
             panelScs[i - 1] = newPanelSc;

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// An item card: its icon, named as the loot sprites are ("ring", "neck", "meda", "poti" + (id - 1),
+/// "misc" + id), and its quantity.
+/// </summary>
 public class csItemTemplate : MonoBehaviour
 {
     public enum PREFIX
@@ -8,6 +12,7 @@ public class csItemTemplate : MonoBehaviour
     }
 
     public PREFIX prefix;
+    [SerializeField] UISprite iconSpr;
     [SerializeField] UILabel quantLbl;
     int id;
 
@@ -18,6 +23,7 @@ public class csItemTemplate : MonoBehaviour
     {
         this.prefix = prefix;
         this.id = id;
+        iconSpr.spriteName = prefix.ToString().ToLowerInvariant() + (prefix == PREFIX.MISC ? id : id - 1);
     }
 
     public int GetID()
@@ -27,5 +33,6 @@ public class csItemTemplate : MonoBehaviour
 
     public void SetQuant(int quant)
     {
+        quantLbl.text = quant.ToString();
     }
 }
