@@ -76,8 +76,8 @@ public class csGaugeManager : MonoBehaviour
 	#region 최고기록
 	public void CalculateHighest()
 	{
-		// Keeps the turn's combo only if it beats the saved record; the turn count is then reset.
-		if (csBattleStat.Inst.Highest > preHighest)
+		// Keeps the battle's best combo if it beats the saved record; the turn count is then reset.
+		if (csBattleStat.Inst.Highest > preHighest && csBattleStat.Inst.Highest > casheHighest)
 		{
 			casheHighest = csBattleStat.Inst.Highest;
 		}

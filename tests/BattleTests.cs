@@ -108,13 +108,153 @@ public class BattleTests
     public void EveryKnightFallsAndTheBattleIsLost()
     {
         Enter(0, 0);
-        Fight(false);
         Play.Do("wait 2");
+        foreach (bool right in new[] { true, true, true, false, true })
+            Tap(right);
+        Play.Do("wait 30");
         Assert.Equal("Loss", Text("victoryLbl"));
+        Assert.Equal(3, Save(csWords.HIGHEST));
         Assert.True(UI("ResultBox").activeSelf);
         Assert.False(UI("ResultBox/NextBtn").activeSelf);
         Assert.Equal(4, Save(csWords.DEATH));
         Assert.Equal(1, Save(csWords.CLEAR_STAGE));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AfterTheResultTheNextStageTheNextChapterOrTheLobby()
+    {
+        Enter(0, 0);
+        Fight(true);
+        Play.Do("wait 2", "tap NextBtn", "wait 0.2");
+        Assert.Equal(("battle", 0, 1), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
+        csData.Inst.Stage = 6;
+        Play.Do("call csBattleManager.StartBtn", "wait 0.2");
+        Assert.Equal(("battle", 1, 0), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
+        csData.Inst.Chapter = 8;
+        csData.Inst.Stage = 6;
+        Play.Do("call csBattleManager.StartBtn", "wait 0.2");
+        Assert.Equal(("setting", 8), (Application.loadedLevelName, csData.Inst.Chapter));
+        csData.Inst.Set(csWords.SPECIAL_CLEAR, 1);
+        csData.Inst.Stage = 6;
+        Application.LoadLevel("battle");
+        Play.Do("wait 0.2", "call csBattleManager.StartBtn", "wait 0.2");
+        Assert.Equal(("battle", 9, 0), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
+        Play.Do("wait 3", "call csBattleManager.ReplayBtn", "wait 0.2");
+        Assert.Equal(("battle", 0, csBattleStat.GAME_STATE.MOVE), (Application.loadedLevelName, csBattleManager.Inst.Wave, Stat.gState));
+        Play.Do("call csBattleManager.BackBtn", "wait 0.2");
+        Assert.Equal("setting", Application.loadedLevelName);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void PauseResumeAndHelp()
+    {
+        Enter(0, 0);
+        Play.Do("wait 2", "key escape");
+        Assert.True(UI("PauseBox").activeSelf);
+        Play.Do("touch .25 .3", "tap HelpBtn");
+        Assert.Equal(0, Stat.Turn);
+        Assert.Equal((false, true, csBattleStat.GAME_STATE.HELP), (UI("PauseBox").activeSelf, UI("HelpBox").activeSelf, Stat.gState));
+        Play.Do("touch .5 .5");
+        Assert.Equal((true, false, csBattleStat.GAME_STATE.FIGHT), (UI("PauseBox").activeSelf, UI("HelpBox").activeSelf, Stat.gState));
+        Play.Do("tap ResumeBtn");
+        Assert.Equal((false, 1f), (UI("PauseBox").activeSelf, Time.timeScale));
+        Play.Do("tap QuitBtn", "wait 0.1");
+        Assert.True(UI("PauseBox").activeSelf && Time.timeScale < 0.5f);
+        Play.Do("tap BackBtn", "wait 0.1");
+        Assert.Equal(("setting", 1f), (Application.loadedLevelName, Time.timeScale));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheBattleTutorialStopsTheGameUntilContinue()
+    {
+        Enter(0, 0, d => d.Set(csWords.TUTORIAL_COMPLETE, false), "ko-KR");
+        Play.Do("wait 3");
+        Assert.Equal((csBattleStat.GAME_STATE.TUTORIAL, 0f), (Stat.gState, Time.timeScale));
+        Assert.StartsWith("허허", Text("TutorLbl"));
+        Assert.DoesNotContain(csGrid.Inst.GridUnits.Skip(6), u => u);
+        Play.Do("tap ContinueBtn", "wait 3");
+        Assert.True(csData.Inst.GetBool(csWords.TUTORIAL_COMPLETE));
+        Assert.Equal((csBattleStat.GAME_STATE.FIGHT, 1f), (Stat.gState, Time.timeScale));
+        Assert.Null(GameObject.Find("BattleTutorial"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheDownwardLayoutPlacesThePanelsFromTheBottom()
+    {
+        Enter(0, 0, d => d.IsDownward = true);
+        Play.Do("wait 2");
+        Tap(true);
+        Assert.Equal(new float[] { -252, -180, -108, -36, 36 }, csBattleManager.Inst.panelScs.Select(p => p.panelTf.localPosition.y));
+        Assert.Equal(-252, UI("TappedPanel").transform.localPosition.y);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheTravellingShopSellsRunesPotionsAndCharms()
+    {
+        Enter(3, 0);
+        Assert.Equal("Map", GameObject.Find("shopkeeper(Clone)").transform.parent.name);
+        Fight(true, 4);
+        Assert.True(UI("ResultBox/ShopBtn").activeSelf);
+        Fight(true);
+        Play.Do("wait 2", "tap ShopBtn", "wait 0.1");
+        csItemTemplate[] cards = UnityEngine.Object.FindObjectsOfType<csItemTemplate>();
+        Assert.Equal(new[] { "MISC0", "MISC1", "MISC2", "POTI", "POTI", "POTI", "MISC18" },
+            cards.Select(c => c.prefix + (c.prefix == csItemTemplate.PREFIX.POTI ? "" : c.GetID().ToString())));
+        long gold = csData.Inst.Gold;
+        Play.Do("tap Item(Clone) 1", "tap SellBtn");
+        Assert.Equal(("Fire Rune", "200 gold", gold - 200, 1, "49"),
+            (Text("explainLabel").Split('\r')[0], Text("sellLabel"), csData.Inst.Gold, Save(csWords.MISC_QUANT + 0), cards[0].QuantLbl.text));
+        csData.Inst.Gold = 100;
+        Play.Do("tap SellBtn");
+        Assert.Equal(("Not enough gold", 1), (Text("infoLbl"), Save(csWords.MISC_QUANT + 0)));
+        csData.Inst.Gold = 100000;
+        Play.Do("tap Item(Clone) 4");
+        for (int i = 0; i < 11; i++)
+            Play.Do("tap SellBtn");
+        Assert.Equal(("Out of stock", 10), (Text("infoLbl"), Save(csWords.POTI_QUANT + cards[3].GetID())));
+        Play.Do("tap Item(Clone) 7", "tap SellBtn");
+        Assert.Equal(("100 gem", "Not enough gems", 5), (Text("sellLabel"), Text("infoLbl"), Save(csWords.MISC_QUANT + 18)));
+        TapjoyUnity.Tapjoy.SetBalance(100);
+        Play.Do("tap SellBtn", "tap CloseBtn");
+        Assert.Equal((30, 0, false), (Save(csWords.MISC_QUANT + 18), csData.Inst.Gem, UI("ShopBox").activeSelf));
+        Play.Do("tap ShopBtn", "wait 0.1", "tap Item(Clone) 5", "tap SellBtn");
+        Assert.Equal(1, Save(csWords.POTI_QUANT + cards[4].GetID()));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BlowsFollowTheSavedStatsAndSkillsIgnoreDefence()
+    {
+        Enter(0, 0, d =>
+        {
+            d.Set(csWords.RING + 1, 1);
+            d.Set(csWords.POTION + 1, 1);
+            d.Set(csWords.TRAIT + 1, "6");
+            d.Set(csWords.LCK + 1, 100f);
+        });
+        Play.Do("wait 2");
+        csUnit knight = csGrid.Inst.GridUnits[5];
+        csStat st = knight.GetStatSc();
+        Assert.Equal((85, 16, 4, 100, 0), (st.MaxHP, st.ATK, st.DEF, st.LCK, Save(csWords.POTION + 1)));
+        csStat enemy = csGrid.Inst.GridUnits[6].GetStatSc();
+        int hp = enemy.HP;
+        knight.Attack(6);
+        Assert.Equal(hp - 2 * (16 - enemy.DEF), enemy.HP);
+        hp = enemy.HP;
+        enemy.DEF = 100;
+        knight.Attack(6);
+        Assert.Equal(hp - 2, enemy.HP);
+        csStat[] enemies = csGrid.Inst.GridUnits.Skip(6).Select(u => u.GetStatSc()).ToArray();
+        foreach (csStat e in enemies)
+            e.DEF = 100;
+        hp = enemies.Sum(e => e.HP);
+        csBattleManager.Inst.GetComponent<csSkillAttack>().StartCoroutine("SkillAttack");
+        Assert.Equal(hp - csData.Inst.GetSkillPower(0, 1), enemies.Sum(e => e.HP));
         Assert.Empty(EngineHost.Errors);
     }
 }
