@@ -8,7 +8,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     public static class ObscuredPrefs
     {
-        static byte[] cryptoKey = Encoding.UTF8.GetBytes("e806f6");
+        static byte[] cryptoKey = Encoding.UTF8.GetBytes("default");
         static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
         public static void SetNewCryptoKey(string newKey)
