@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>What the scene builders use to make a scene's objects in code.</summary>
@@ -33,12 +35,44 @@ public static class Kit
     /// when the method takes one.</summary>
     public static GameObject Button(string name, Transform parent, MonoBehaviour target, string method, UnityEngine.Object param = null)
     {
-        GameObject go = Obj(name, parent);
+        return Wire(Obj(name, parent), target, method, param);
+    }
+
+    /// <summary>Makes go a button as Button does.</summary>
+    public static GameObject Wire(GameObject go, MonoBehaviour target, string method, UnityEngine.Object param = null)
+    {
         EventDelegate ev = new EventDelegate(target, method);
         if (ev.parameters.Length > 0)
             ev.parameters[0].obj = param ?? go;
         EventDelegate.Add(go.AddComponent<UIButton>().onClick, ev);
         return go;
+    }
+
+    /// <summary>Fills each empty public or [SerializeField] GameObject, Transform or widget field of c
+    /// with a new child named after the field.</summary>
+    public static void Fill(MonoBehaviour c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            Type t = f.FieldType;
+            if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null
+                || t != typeof(GameObject) && t != typeof(Transform) && !typeof(UIWidget).IsAssignableFrom(t))
+                continue;
+            GameObject go = Obj(f.Name, c.transform);
+            f.SetValue(c, t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform
+                : typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null));
+        }
+    }
+
+    /// <summary>Silent clips of half a second.</summary>
+    public static AudioClip[] Clips(int count)
+    {
+        return Many(count, i => AudioClip.Create("clip" + i, 22050, 1, 44100, false));
+    }
+
+    public static csObjectPool.Pool Pool(GameObject prefab, int amount)
+    {
+        return new csObjectPool.Pool { pooledObject = prefab, pooledAmount = amount, pooledObjects = new List<Transform>() };
     }
 
     public static void Set(object target, string field, object value)

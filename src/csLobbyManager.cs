@@ -105,11 +105,7 @@ public class csLobbyManager : MonoBehaviour
 #region 기타 오브젝트
     [SerializeField]
     GameObject[] locks;
-    /// <summary>
-    /// Never assigned in the shown code, so SelectDungeon and UnlockDungeon index into it only if
-    /// another script fills it.
-    /// </summary>
-    GameObject[] dungeonLocks;
+    [SerializeField] GameObject[] dungeonLocks;
 #endregion
 
 #region 기타 변수

@@ -1,4 +1,4 @@
-// Stand-in for the Android native plug-in's Google+ button: keeps whether it shows; each call prints one line.
+// Stand-in for the Android native plug-in's Google+ button: shows once made, keeps whether it shows; each call prints one line.
 using UnityEngine;
 
 public enum AN_PlusBtnSize { SIZE_STANDARD }
@@ -14,7 +14,8 @@ public class AN_PlusButton
     public AN_PlusButton(string url, AN_PlusBtnSize btnSize, AN_PlusBtnAnnotation annotation)
     {
         this.url = url;
-        Debug.Log("[GooglePlus] button for " + url);
+        IsShowed = true;
+        Debug.Log("[GooglePlus] button for " + url + ", shown");
     }
 
     public void SetGravity(TextAnchor btnAnchor)

@@ -21,7 +21,7 @@ public class EventDelegate
     {
         this.target = target;
         method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        parameters = new Parameter[method.GetParameters().Length];
+        parameters = Array.ConvertAll(method.GetParameters(), p => new Parameter());
     }
 
     public void Execute()
