@@ -158,8 +158,9 @@ public static class Lobby
         tutorial.taptocon = Kit.Button("taptocon", tutorialGo.transform, tutorial, "Continue");
         tutorial.finger = Kit.Button("finger", tutorialGo.transform, tutorial, "TutorBtn").transform;
         tutorial.backBtn = Kit.Button("backBtn", tutorialGo.transform, tutorial, "Quit");
-        Kit.Fill(tutorial);
-        tutorial.comment.SetActive(false);
+        tutorial.comment = Kit.Obj("comment", tutorialGo.transform, false);
+        tutorial.tutorLbl = Kit.Label("tutorLbl", tutorial.comment.transform);
+        Kit.Set(tutorial, "develSprite", Kit.Add<UISprite>("develSprite", tutorial.comment.transform));
         tutorial.finger.gameObject.SetActive(false);
         tutorial.backBtn.SetActive(false);
     }
