@@ -7,7 +7,21 @@ using UnityEngine;
 /// <summary>The host's typed commands: wait, call, tap, touch, key, show.</summary>
 public static class Commands
 {
+    /// <summary>Runs one command; a script's exception is logged and the game goes on, as in the engine.</summary>
     public static void Run(string line)
+    {
+        try
+        {
+            Dispatch(line);
+        }
+        catch (TargetInvocationException e)
+        {
+            EngineHost.Errors.Add(e.InnerException);
+            Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+        }
+    }
+
+    static void Dispatch(string line)
     {
         string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)

@@ -8,32 +8,7 @@ using Xunit;
 /// <summary>The lobby's jobs, played through the host as a new user would.</summary>
 public class LobbyTests
 {
-    static readonly string file = Path.Combine(Path.GetTempPath(), "lobby-tests.json");
-
     static csLobbyManager Lobby { get { return Play.Find<csLobbyManager>(); } }
-
-    /// <summary>Starts the game on the save file, as `dotnet run --project example file` does; the run
-    /// before is saved first, as the host saves after every command.</summary>
-    static void StartOn(bool newSave = false)
-    {
-        PlayerPrefs.Save();
-        if (newSave)
-            File.Delete(file);
-        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-        EngineHost.Reset();
-        PlayerPrefs.UseFile(file);
-        Scenes.Register();
-        Application.LoadLevel(0);
-        EngineHost.Run(1);
-    }
-
-    /// <summary>A new save whose tutorial is complete (as the battle tutorial records it), started again.</summary>
-    static void StartCompleted()
-    {
-        StartOn(true);
-        csData.Inst.Set(csWords.TUTORIAL_COMPLETE, true);
-        StartOn();
-    }
 
     static void OpenDeploy(int stage)
     {
@@ -76,13 +51,13 @@ public class LobbyTests
         Assert.Equal(LanguageUID.KOREAN, Linguist.Inst.currentLanguage);
 
         // The save survives a second start only once the tutorial is complete.
-        StartOn(true);
+        Play.Start();
         csData.Inst.Set(csWords.GOLD, 777L);
-        StartOn();
+        Play.Start(keepSave: true);
         Assert.Equal("0", Lobby.goldLbl.text);
         csData.Inst.Set(csWords.GOLD, 777L);
         csData.Inst.Set(csWords.TUTORIAL_COMPLETE, true);
-        StartOn();
+        Play.Start(keepSave: true);
         Assert.Equal("777", Lobby.goldLbl.text);
         Assert.Null(GameObject.FindWithTag("Tutorial"));
         Assert.Equal(csLobbyManager.UISTATE.LOBBY, Lobby.uiState);
@@ -92,7 +67,7 @@ public class LobbyTests
     [Fact]
     public void SoundMusicAndBlockTogglesAreSavedAndReadBack()
     {
-        StartCompleted();
+        Play.StartCompleted();
         Assert.True(Playing("BGM"));
         Play.Do("tap SoundBtn", "tap SFXBtn", "tap MusicBtn", "tap BlockDirBtn", "call csLobbyManager.ClickSound");
         string[] off = { "audioOff", "musicOff", "arrowDown" };
@@ -100,7 +75,7 @@ public class LobbyTests
         Assert.False(Playing("BGM"));
         Assert.False(Playing("SoundManager"));
 
-        StartOn();
+        Play.Start(keepSave: true);
         Assert.Equal(off, new[] { Lobby.sfxSpr.spriteName, Lobby.mscSpr.spriteName, Lobby.blockDirSpr.spriteName });
         Assert.True(csData.Inst.IsDownward);
         Assert.False(Playing("BGM"));
@@ -159,7 +134,7 @@ public class LobbyTests
     [Fact]
     public void BackKeyOpensTheQuitBoxAndQuitYesQuitsAfterTheExitAd()
     {
-        StartCompleted();
+        Play.StartCompleted();
         Play.Do("key escape");
         Assert.Null(GameObject.Find("quitBox"));
         Play.Do("wait 0.2");
@@ -296,11 +271,11 @@ public class LobbyTests
     [Fact]
     public void FirstSignInUnlocksWhatThePlayerHasReached()
     {
-        StartOn(true);
+        Play.Start();
         csData.Inst.Set(csWords.TUTORIAL_COMPLETE, true);
         csData.Inst.Set(csWords.HIGHEST, 150);
         csData.Inst.Set("GOOGLEPLAY", 0);
-        StartOn();
+        Play.Start(keepSave: true);
         Assert.True(Play.Printed("[GooglePlay] UnlockAchievement ACHIEVEMENT_ID_STAGE_100"));
         Assert.False(Play.Printed("ACHIEVEMENT_ID_STAGE_200"));
         Assert.Equal(1, csData.Inst.GetInt(csWords.MEDA_QUANT + 1));

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,15 +10,30 @@ using Xunit;
 /// <summary>Starts the game through the example host's scenes and sends it the host's commands.</summary>
 public static class Play
 {
-    /// <summary>A fresh engine and save, a seeded Random, the boot scene, then the lobby.</summary>
-    public static void Start(string culture = "en-US", int seed = 1)
+    static readonly string file = Path.Combine(AppContext.BaseDirectory, "test-prefs.json");
+
+    /// <summary>A fresh engine, a seeded Random, the boot scene, then the lobby; on a new save, or on the
+    /// save the run before left, as `dotnet run --project example file` starts on its file.</summary>
+    public static void Start(string culture = "en-US", int seed = 1, bool keepSave = false)
     {
+        PlayerPrefs.Save();
+        if (!keepSave)
+            File.Delete(file);
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         EngineHost.Reset();
-        Random.InitState(seed);
+        PlayerPrefs.UseFile(file);
+        UnityEngine.Random.InitState(seed);
         Scenes.Register();
         Application.LoadLevel(0);
         EngineHost.Run(1);
+    }
+
+    /// <summary>A new save whose tutorial is complete (as the battle tutorial records it), started again.</summary>
+    public static void StartCompleted()
+    {
+        Start();
+        csData.Inst.Set(csWords.TUTORIAL_COMPLETE, true);
+        Start(keepSave: true);
     }
 
     public static void Do(params string[] commands)
@@ -25,9 +42,9 @@ public static class Play
             Commands.Run(c);
     }
 
-    public static T Find<T>() where T : Object
+    public static T Find<T>() where T : UnityEngine.Object
     {
-        return Object.FindObjectOfType<T>();
+        return UnityEngine.Object.FindObjectOfType<T>();
     }
 
     public static bool Printed(string text)
