@@ -9,21 +9,23 @@ public class BattleTests
 {
     static csBattleStat Stat { get { return csBattleStat.Inst; } }
 
-    /// <summary>A new save with its fourth soldier placed, at that chapter and stage, then "load" and the
-    /// battle, with Random seeded as the battle loads.</summary>
-    static void Enter(int chapter, int stage, Action<csData> setup = null, string culture = "en-US")
+    /// <summary>A new save whose tutorial is complete, then Deploy.</summary>
+    static void Enter(int chapter, int stage, Action<csData> setup = null)
     {
-        Play.Start(culture);
-        csData d = csData.Inst;
-        d.Set(csWords.TUTORIAL_COMPLETE, true);
-        d.Set(csWords.LOCATION + 2, 4);
-        d.Chapter = chapter;
-        d.Stage = stage;
-        setup?.Invoke(d);
-        d.sceneName = "battle";
+        Play.StartCompleted();
+        Deploy(chapter, stage, setup);
+    }
+
+    /// <summary>In the lobby, with the stage unlocked: that chapter and stage, the fourth knight placed, and
+    /// StartBtn on through "load" to the battle, with Random seeded there.</summary>
+    static void Deploy(int chapter, int stage, Action<csData> setup = null)
+    {
+        csData.Inst.Set(csWords.CLEAR_STAGE, chapter * 10 + stage + 1);
+        setup?.Invoke(csData.Inst);
+        Play.Do("tap ReadyBtn", "tap " + chapter, "wait 0.1", "tap Stage" + (stage + 1), "wait 0.1", "tap DeployCard(Clone) 4", "tap l0");
         UnityEngine.Random.InitState(1);
-        Application.LoadLevel("load");
-        Play.Do("wait 1");
+        Play.Do("tap StartBtn", "wait 1");
+        Assert.Equal("battle", Application.loadedLevelName);
     }
 
     /// <summary>Taps the front panel's side (or the other side) until that wave has begun or the battle is over.</summary>
@@ -107,7 +109,7 @@ public class BattleTests
     [Fact]
     public void EveryKnightFallsAndTheBattleIsLost()
     {
-        Enter(0, 0);
+        Enter(0, 1);
         Play.Do("wait 2");
         foreach (bool right in new[] { true, true, true, false, true })
             Tap(right);
@@ -117,17 +119,17 @@ public class BattleTests
         Assert.True(UI("ResultBox").activeSelf);
         Assert.False(UI("ResultBox/NextBtn").activeSelf);
         Assert.Equal(4, Save(csWords.DEATH));
-        Assert.Equal(1, Save(csWords.CLEAR_STAGE));
+        Assert.Equal(2, Save(csWords.CLEAR_STAGE));
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
     public void AfterTheResultTheNextStageTheNextChapterOrTheLobby()
     {
-        Enter(0, 0);
+        Enter(0, 1);
         Fight(true);
         Play.Do("wait 2", "tap NextBtn", "wait 0.2");
-        Assert.Equal(("battle", 0, 1), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
+        Assert.Equal(("battle", 0, 2), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
         csData.Inst.Stage = 6;
         Play.Do("call csBattleManager.StartBtn", "wait 0.2");
         Assert.Equal(("battle", 1, 0), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
@@ -150,7 +152,7 @@ public class BattleTests
     [Fact]
     public void PauseResumeAndHelp()
     {
-        Enter(0, 0);
+        Enter(0, 1);
         Play.Do("wait 2", "key escape");
         Assert.True(UI("PauseBox").activeSelf);
         Play.Do("touch .25 .3", "tap HelpBtn");
@@ -170,7 +172,8 @@ public class BattleTests
     [Fact]
     public void TheBattleTutorialStopsTheGameUntilContinue()
     {
-        Enter(0, 0, d => d.Set(csWords.TUTORIAL_COMPLETE, false), "ko-KR");
+        Play.Start("ko-KR");
+        Deploy(0, 1);
         Play.Do("wait 3");
         Assert.Equal((csBattleStat.GAME_STATE.TUTORIAL, 0f), (Stat.gState, Time.timeScale));
         Assert.StartsWith("허허", Text("TutorLbl"));
@@ -185,7 +188,7 @@ public class BattleTests
     [Fact]
     public void TheDownwardLayoutPlacesThePanelsFromTheBottom()
     {
-        Enter(0, 0, d => d.IsDownward = true);
+        Enter(0, 1, d => Play.Do("tap SoundBtn", "tap BlockDirBtn", "key escape"));
         Play.Do("wait 2");
         Tap(true);
         Assert.Equal(new float[] { -252, -180, -108, -36, 36 }, csBattleManager.Inst.panelScs.Select(p => p.panelTf.localPosition.y));
@@ -230,7 +233,7 @@ public class BattleTests
     [Fact]
     public void BlowsFollowTheSavedStatsAndSkillsIgnoreDefence()
     {
-        Enter(0, 0, d =>
+        Enter(0, 1, d =>
         {
             d.Set(csWords.RING + 1, 1);
             d.Set(csWords.POTION + 1, 1);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>The "battle" scene. Common builds the parts that a special stage shares with it.</summary>
@@ -9,7 +8,7 @@ public static class Battle
         csBattleManager bm = Kit.Add<csBattleManager>("BattleManager");
         Transform ui = Common(bm, Kit.Add<csTreasureManager>("TreasureManager"));
         Transform result = ui.FindChild("ResultBox");
-        EventDelegate.Add(result.FindChild("NextBtn").gameObject.AddComponent<UIButton>().onClick, new EventDelegate(bm, "StartBtn"));
+        Kit.Wire(result.FindChild("NextBtn").gameObject, bm, "StartBtn");
         GameObject shopBtn = Kit.Button("ShopBtn", result, bm, "ShopBtn");
         shopBtn.SetActive(false);
         Kit.Set(bm, "shopBtn", shopBtn);
@@ -85,20 +84,17 @@ public static class Battle
         Kit.Add<csPanelHolder>("PanelHolder", ui);
         GameObject enemy = (GameObject)Resources.Load("Unit/b");
         csObjectPool pool = Kit.Add<csObjectPool>("ObjectPool");
-        pool.poolList = new[] { Pool(Prefabs.Panel(), 0), Pool(Prefabs.Hud(), 10), Pool(Prefabs.Coin(), 0), Pool(enemy, 0),
-            Pool(Prefabs.ItemCard(), 0), Pool(null, 0), Pool(null, 0), Pool(enemy, 6) };
-        pool.skill = Pool(EngineHost.Prefab("Skill"), 0);
+        pool.poolList = new[] { Kit.Pool(Prefabs.Panel(), 0), Kit.Pool(Prefabs.Hud(), 10), Kit.Pool(Prefabs.Coin(), 0), Kit.Pool(enemy, 0),
+            Kit.Pool(Prefabs.ItemCard(), 0), Kit.Pool(null, 0), Kit.Pool(null, 0), Kit.Pool(enemy, 6) };
+        pool.skill = Kit.Pool(EngineHost.Prefab("Skill"), 0);
         Kit.Add<csHUDManager>("HUDManager");
         Kit.Add<csCoinDestination>("CoinDestination", ui).transform.localPosition = new Vector3(-300, 600, 0);
         csMusic music = Kit.Add<csMusic>("Music");
         Kit.Set(music, "channelCount", 1);
-        Kit.Set(music, "clips", new[] { AudioClip.Create("battle", 44100, 1, 44100, false) });
-        Kit.Add<csSoundManager>("SoundManager");
+        Kit.Set(music, "clips", Kit.Clips(1));
+        csSoundManager sound = Kit.Add<csSoundManager>("SoundManager");
+        Kit.Set(sound, "channelCount", 4);
+        Kit.Set(sound, "clips", Kit.Clips(11));
         return ui;
-    }
-
-    static csObjectPool.Pool Pool(GameObject prefab, int amount)
-    {
-        return new csObjectPool.Pool { pooledObject = prefab, pooledAmount = amount, pooledObjects = new List<Transform>() };
     }
 }
