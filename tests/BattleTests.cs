@@ -1,10 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle's jobs through the host; a battle is entered as csDeployBoxManager.Engage enters it.</summary>
+/// <summary>The battle's jobs through the host, entered from the lobby's deploy box.</summary>
 public class BattleTests
 {
     static csBattleStat Stat { get { return csBattleStat.Inst; } }
@@ -90,7 +89,9 @@ public class BattleTests
         Assert.True(csObjectPool.Inst.skill.pooledObjects.Count > 0);
         Assert.True(Play.Printed("[Analytics] SendEvent 0/2"));
         long gold = (int)Stat.gold;
-        foreach (UISprite t in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure")))
+        UISprite[] drops = UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure")).ToArray();
+        Assert.NotEmpty(drops);
+        foreach (UISprite t in drops)
         {
             string kind = new string(t.spriteName.TakeWhile(char.IsLetter).ToArray());
             int q = int.Parse(Text("TreasureLbl" + t.name.Substring(8)));
