@@ -696,7 +696,7 @@ public class csTutorial : MonoBehaviour
         csMercManager.Inst.SetStat(stat[0], stat[1], stat[2], stat[3], stat[4], stat[5]);
 
         csMercManager.Inst.TransformerBox.Box.SetActive(false);
-        csMercManager.Inst.SetUnitCost(90);
+        csMercManager.Inst.SetUnitCost(1);
 
 
         csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.MERC_VIEW;

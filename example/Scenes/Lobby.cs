@@ -19,9 +19,10 @@ public static class Lobby
         csSkillManager skills = managers.AddComponent<csSkillManager>();
         csDeployBoxManager deploy = Kit.Add<csDeployBoxManager>("DeployBoxManager");
         csMercManager mercs = Kit.Add<csMercManager>("MercManager");
-        Kit.Add<csItemManager>("ItemManager");
+        csItemManager items = Kit.Add<csItemManager>("ItemManager");
         csObjectPool pool = Kit.Add<csObjectPool>("ObjectPool");
-        pool.poolList = new[] { Kit.Pool(DeployCard(), 0), Kit.Pool(MercCard(), 15) };
+        pool.poolList = new[] { Kit.Pool(DeployCard(), 0), Kit.Pool(MercCard(), 15), Kit.Pool(ItemCard(), 0) };
+        pool.skill = Kit.Pool(SkillRow(), 0);
         csMusic music = Kit.Add<csMusic>("BGM");
         Kit.Set(music, "channelCount", 1);
         Kit.Set(music, "clips", Kit.Clips(1));
@@ -112,8 +113,37 @@ public static class Lobby
         Kit.Set(mercs, "charaInfoBox", charaInfo);
         Kit.Set(mercs, "kingBox", Kit.Obj("kingBox", mercBox.transform, false));
         Kit.Set(mercs, "transformerBox", transformer);
-        Box("itemBox");
-        Kit.Set(skills, "transformerBox", Kit.Obj("transformerBox", Box("skillBox").transform, false));
+        Kit.Set(mercs, "charaInMrcBx", Grid(mercBox.transform));
+        // The open knight: its view (level up, equipment slots 0-4) and its weapon's view.
+        GameObject knight = Kit.Obj("charaView", charaInfo.transform);
+        GameObject weapon = Kit.Obj("weaponView", charaInfo.transform, false);
+        Kit.Set(mercs, "charaView", knight);
+        Kit.Set(mercs, "weaponView", weapon);
+        Kit.Set(mercs, "classSpr", Kit.Add<UISprite>("classSpr", knight.transform));
+        Kit.Set(mercs, "stars", Stars(knight));
+        foreach (string f in new[] { "classLbl", "lvLbl", "hpLbl", "atkLbl", "defLbl", "lckLbl", "unitCostLbl", "traitLbl" })
+            Kit.Set(mercs, f, Kit.Label(f, knight.transform));
+        Kit.Button("LevelUpBtn", knight.transform, mercs, "Promote");
+        for (int slot = 0; slot < 5; slot++)
+            Kit.Button(slot.ToString(), knight.transform, items, "EquipmentBtn");
+        Kit.Set(mercs, "weaponSpr", Kit.Add<UISprite>("weaponSpr", weapon.transform));
+        foreach (string f in new[] { "wpLvLbl", "wpStarLbl", "wpAtkLbl", "wpDefLbl", "weaponCostLbl" })
+            Kit.Set(mercs, f, Kit.Label(f, weapon.transform));
+        Kit.Set(mercs, "resultLbls", Kit.Many(4, i =>
+        {
+            UILabel result = Kit.Label("resultLbl" + i, charaInfo.transform);
+            result.gameObject.SetActive(false);
+            return result;
+        }));
+
+        Transform itemBox = Box("itemBox").transform;
+        Kit.Set(items, "itemDplBox", Grid(itemBox));
+        Kit.Set(items, "highLightTf", Kit.Obj("highlight", itemBox, false).transform);
+        Kit.Set(items, "explainLbl", Kit.Label("explainLbl", itemBox));
+        Kit.Set(items, "sellLbl", Kit.Label("sellLbl", Kit.Button("SellBtn", itemBox, items, "Sell").transform));
+        Transform skillBox = Box("skillBox").transform;
+        Kit.Set(skills, "transformerBox", Kit.Obj("transformerBox", skillBox, false));
+        Kit.Set(skills, "skillDplBox", Kit.Obj("skillList", skillBox).transform);
 
         // Options: sound, music, block direction, credits, links.
         Transform soundBox = Box("soundBox").transform;
@@ -197,6 +227,32 @@ public static class Lobby
         Kit.Fill(template);
         Kit.Set(template, "stars", Stars(card));
         return card;
+    }
+
+    /// <summary>Pool 2: an item card; csItemManager wires its button.</summary>
+    static GameObject ItemCard()
+    {
+        GameObject card = EngineHost.Prefab("ItemCard");
+        card.AddComponent<UIButton>();
+        Kit.Fill(card.AddComponent<csItemTemplate>());
+        return card;
+    }
+
+    /// <summary>The skill pool: a learned skill's row.</summary>
+    static GameObject SkillRow()
+    {
+        GameObject row = EngineHost.Prefab("SkillRow");
+        foreach (string name in new[] { "lvLbl", "nameLbl", "explaLbl" })
+            Kit.Label(name, row.transform);
+        return row;
+    }
+
+    /// <summary>A clipped scroll view of four cards a row and the grid the cards go in.</summary>
+    static Transform Grid(Transform box)
+    {
+        UIPanel view = Kit.Add<UIPanel>("ScrollView", box);
+        view.baseClipRegion = new Vector4(0, 0, 380, 296);
+        return Kit.Obj("Grid", view.transform).transform;
     }
 
     static GameObject[] Stars(GameObject card)
