@@ -436,12 +436,9 @@ public class csSellsword : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This scan covers slots 0 to MaxChar-1, while HireSellsword fills slots 1 to MaxChar.
-    /// </summary>
     public bool GetHired(int cls)
     {
-        for (int i = 0; i < csData.Inst.MaxChar; ++i)
+        for (int i = 1; i <= csData.Inst.MaxChar; ++i)
         {
             if (csData.Inst.GetInt(csWords.TRUE_ID + i) > 0
                 && csData.Inst.GetInt(csWords.CLASS + i) == cls)

@@ -8,6 +8,7 @@ namespace TapjoyUnity
     public sealed class Tapjoy
     {
         static int balance;
+        static int earned;
         static bool failNextBalance;
         static Connector connector;
         static Action connectSuccess;
@@ -18,6 +19,7 @@ namespace TapjoyUnity
             EngineHost.Resetting += () =>
             {
                 balance = 0;
+                earned = 0;
                 failNextBalance = false;
             };
         }
@@ -49,9 +51,11 @@ namespace TapjoyUnity
         public static event Action<string, int> OnAwardCurrencyResponse;
         public static event Action<string> OnAwardCurrencyResponseFailure;
 
-        // Test hook: sets the player's gem balance.
+        // Test hook: sets the player's gem balance; gems gained so (as from an offer done elsewhere) are told
+        // through OnEarnedCurrency after the next balance answer, as the SDK tells of earnings.
         public static void SetBalance(int gems)
         {
+            earned = Math.Max(0, earned + gems - balance);
             balance = gems;
         }
 
@@ -72,6 +76,13 @@ namespace TapjoyUnity
             }
             Debug.Log("[Tapjoy] GetCurrencyBalance -> balance " + balance);
             OnGetCurrencyBalanceResponse?.Invoke("gems", balance);
+            if (earned > 0)
+            {
+                int amount = earned;
+                earned = 0;
+                Debug.Log("[Tapjoy] EarnedCurrency " + amount);
+                OnEarnedCurrency?.Invoke("gems", amount);
+            }
         }
 
         public static void SpendCurrency(int amount)
