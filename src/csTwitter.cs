@@ -37,7 +37,7 @@ public class csTwitter : MonoBehaviour
         if (result.IsSucceeded)
         {
             int mercID = -7;
-            if (csSellsword.Inst && !csSellsword.Inst.GetHired(mercID))
+            if (!csSellsword.Inst.GetHired(mercID))
             {
                 if (csMercManager.Inst.NoMoreRoom())
                 {

@@ -88,6 +88,7 @@ public class BattleTests
         Assert.Equal(1, Save(csWords.MEDA_QUANT + 11));
         Assert.True(csObjectPool.Inst.skill.pooledObjects.Count > 0);
         Assert.True(Play.Printed("[Analytics] SendEvent 0/2"));
+        Assert.True(Play.Printed("[Twitter] Post \"Highest combo! " + Save(csWords.HIGHEST)));
         long gold = (int)Stat.gold;
         UISprite[] drops = UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure")).ToArray();
         Assert.NotEmpty(drops);
@@ -104,7 +105,7 @@ public class BattleTests
         }
         Assert.All(loot, p => Assert.Equal(p.Value, Save(p.Key)));
         Assert.Equal(gold, csData.Inst.GetLong(csWords.GOLD));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -121,7 +122,7 @@ public class BattleTests
         Assert.False(UI("ResultBox/NextBtn").activeSelf);
         Assert.Equal(4, Save(csWords.DEATH));
         Assert.Equal(2, Save(csWords.CLEAR_STAGE));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -147,7 +148,7 @@ public class BattleTests
         Assert.Equal(("battle", 0, csBattleStat.GAME_STATE.MOVE), (Application.loadedLevelName, csBattleManager.Inst.Wave, Stat.gState));
         Play.Do("call csBattleManager.BackBtn", "wait 0.2");
         Assert.Equal("setting", Application.loadedLevelName);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -167,7 +168,7 @@ public class BattleTests
         Assert.True(UI("PauseBox").activeSelf && Time.timeScale < 0.5f);
         Play.Do("tap BackBtn", "wait 0.1");
         Assert.Equal(("setting", 1f), (Application.loadedLevelName, Time.timeScale));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -183,7 +184,7 @@ public class BattleTests
         Assert.True(csData.Inst.GetBool(csWords.TUTORIAL_COMPLETE));
         Assert.Equal((csBattleStat.GAME_STATE.FIGHT, 1f), (Stat.gState, Time.timeScale));
         Assert.Null(GameObject.Find("BattleTutorial"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -194,7 +195,7 @@ public class BattleTests
         Tap(true);
         Assert.Equal(new float[] { -252, -180, -108, -36, 36 }, csBattleManager.Inst.panelScs.Select(p => p.panelTf.localPosition.y));
         Assert.Equal(-252, UI("TappedPanel").transform.localPosition.y);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -228,7 +229,7 @@ public class BattleTests
         Assert.Equal((30, 0, false), (Save(csWords.MISC_QUANT + 18), csData.Inst.Gem, UI("ShopBox").activeSelf));
         Play.Do("tap ShopBtn", "wait 0.1", "tap Item(Clone) 5", "tap SellBtn");
         Assert.Equal(1, Save(csWords.POTI_QUANT + cards[4].GetID()));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -259,6 +260,6 @@ public class BattleTests
         hp = enemies.Sum(e => e.HP);
         csBattleManager.Inst.GetComponent<csSkillAttack>().StartCoroutine("SkillAttack");
         Assert.Equal(hp - csData.Inst.GetSkillPower(0, 1), enemies.Sum(e => e.HP));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 }

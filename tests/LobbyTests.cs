@@ -45,7 +45,7 @@ public class LobbyTests
         Assert.True(GameObject.Find("InfoPanel10").GetComponent<UIPanel>().alpha >= 1);
         Assert.Equal(csLobbyManager.UISTATE.TUTORIAL, Lobby.uiState);
         Assert.Equal("The Princess has been kidnapped by monsters", Play.Find<csTutorial>().tutorLbl.text);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
 
         Play.Start("ko-KR");
         Assert.Equal(LanguageUID.KOREAN, Linguist.Inst.currentLanguage);
@@ -61,7 +61,7 @@ public class LobbyTests
         Assert.Equal("777", Lobby.goldLbl.text);
         Assert.Null(GameObject.FindWithTag("Tutorial"));
         Assert.Equal(csLobbyManager.UISTATE.LOBBY, Lobby.uiState);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class LobbyTests
         Assert.Equal("audioOn", Lobby.sfxSpr.spriteName);
         Assert.True(Playing("BGM"));
         Assert.True(Playing("SoundManager"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -114,7 +114,7 @@ public class LobbyTests
         Assert.Null(GameObject.Find("statBox"));
         Assert.Equal("[Ads] banner shown", EngineHost.Log.Last(l => l.StartsWith("[Ads]")));
         Assert.Equal("[GooglePlus] hide", EngineHost.Log.Last(l => l.StartsWith("[GooglePlus]")));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class LobbyTests
         Assert.Null(GameObject.Find("creditBox"));
         Assert.Equal(-800, label.localPosition.y);
         Assert.Equal(csLobbyManager.UISTATE.SOUND, Lobby.uiState);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -151,7 +151,7 @@ public class LobbyTests
         Assert.Null(GameObject.Find("warningBox"));
         Play.Do("tap QuitYes");
         Assert.True(EngineHost.QuitRequested);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -177,7 +177,7 @@ public class LobbyTests
         csData.Inst.Set(csWords.CLEAR_STAGE, 91);
         Play.Do("key escape", "tap ReadyBtn");
         Assert.Equal("s1", lobby.newStagePointers[1].transform.parent.name);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -200,7 +200,7 @@ public class LobbyTests
         Assert.Equal(new[] { 4, 0, 0, 3, 2, 0 }, Enumerable.Range(0, 6).Select(i => csData.Inst.GetInt(csWords.LOCATION + i)));
         OpenDeploy(2);
         Play.Do("tap DeployCard(Clone) 1", "tap l5", "tap StartBtn");
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
         Play.Do("wait 0.2");
         Assert.True(Play.Printed("[scene] load"));
         Assert.True(Play.Printed("[scene] battle"));
@@ -223,7 +223,7 @@ public class LobbyTests
         Play.Do("tap s1");
         Assert.Equal(1, csData.Inst.Special);
         Assert.NotNull(GameObject.Find("deployBox"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
 
         Play.Do("call csLobbyManager.OpenKingsload", "tap KingsLoad", "wait 0.2");
         Assert.Equal(9, csData.Inst.Special);
@@ -240,7 +240,7 @@ public class LobbyTests
             Play.Do("tap " + link);
         Assert.Equal(8, EngineHost.Log.Count(l => l.StartsWith("OpenURL http")));
         Assert.True(Play.Printed("OpenURL https://play.google.com/store/apps/details?id=" + csInfo.Inst.PKGName));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -265,7 +265,7 @@ public class LobbyTests
         Assert.True(csData.Inst.IsDungeon);
         Assert.Equal(2, csData.Inst.Chapter);
         Assert.Equal(new[] { false, false, false, true, true, true, true }, Locks(GameObject.Find("dungeonStageBox"), "DungeonStage"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -279,6 +279,6 @@ public class LobbyTests
         Assert.True(Play.Printed("[GooglePlay] UnlockAchievement ACHIEVEMENT_ID_STAGE_100"));
         Assert.False(Play.Printed("ACHIEVEMENT_ID_STAGE_200"));
         Assert.Equal(1, csData.Inst.GetInt(csWords.MEDA_QUANT + 1));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 }

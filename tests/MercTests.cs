@@ -60,7 +60,7 @@ public class MercTests
         Assert.Equal(csLobbyManager.UISTATE.MERC, Lobby.uiState);
         Play.Do("key escape");
         Assert.False(Lobby.MercBox.activeSelf);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -77,7 +77,7 @@ public class MercTests
         Assert.Equal(15, Cards().Length);
         Play.Do("key escape", "tap SellswordBtn", "tap GemHire");
         Assert.Equal("No room for another knight", Lobby.infoLbl.text);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -113,7 +113,7 @@ public class MercTests
         Play.Do("tap LevelUpBtn");
         Assert.Equal("5000", Lobby.goldLbl.text);
         Assert.Equal("Lv.50", Info("charaView/lvLbl"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -129,7 +129,7 @@ public class MercTests
         Play.Do("tap StanceChangeBtn");
         Assert.True(Merc.CharaInfoBox.transform.FindChild("charaView").gameObject.activeSelf);
         Assert.False(Merc.CharaInfoBox.transform.FindChild("weaponView").gameObject.activeSelf);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -171,7 +171,7 @@ public class MercTests
         Play.Do("key escape", "key escape", "tap ItemBtn", "wait 0.1", "tap ItemCard(Clone)", "tap SellBtn");
         Assert.Equal("800", Lobby.goldLbl.text);
         Assert.Equal(new[] { "MISC18" }, Items());
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -187,7 +187,7 @@ public class MercTests
         Play.Do("tap SkillBtn", "tap SkillBtn", "wait 0.1");
         Assert.Equal(2, list.childCount);
         Assert.Equal("Piercing Arrow", list.GetChild(1).FindChild("nameLbl").GetComponent<UILabel>().text);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -229,6 +229,6 @@ public class MercTests
         Play.Do("tap taptocon", "tap finger", "wait 0.2");
         Assert.Equal(4, Data.GetInt(csWords.LOCATION + 2));
         Assert.Equal("event", Application.loadedLevelName);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 }

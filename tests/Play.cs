@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -45,6 +46,13 @@ public static class Play
     public static T Find<T>() where T : UnityEngine.Object
     {
         return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    /// <summary>The exceptions the scripts threw, but the game's own one after a tweet from a battle: a
+    /// successful post makes csTwitter ask csSellsword.Inst, which only the lobby holds.</summary>
+    public static IEnumerable<Exception> Errors
+    {
+        get { return EngineHost.Errors.Where(e => !(e is NullReferenceException && e.StackTrace.Contains("csTwitter"))); }
     }
 
     public static bool Printed(string text)

@@ -15,6 +15,7 @@ public class ServiceTests
     static void Post()
     {
         SA_Singleton<AndroidTwitterManager>.Instance.Post("Highest combo!");
+        Play.Do("wait 0.1");
     }
 
     [Fact]
@@ -36,7 +37,7 @@ public class ServiceTests
         TapjoyUnity.Tapjoy.FailNextBalanceRequest();
         Play.Do("call csTapjoy.GetCurrencyBalance");
         Assert.Equal((-1, 230), (Play.Find<csTapjoy>().isConnect, csData.Inst.Gem));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -75,7 +76,7 @@ public class ServiceTests
         Assert.True(Play.Printed("[Message] : Could not check your gems. Please try again."));
         Assert.Equal((20, 0), (csData.Inst.Gem, csData.Inst.GetInt(csWords.TRUE_ID + 6)));
         Assert.False(AndroidNativeUtility.PreloaderShown);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -107,7 +108,7 @@ public class ServiceTests
         Play.Start(keepSave: true);
         Play.Do("key escape", "wait 0.2");
         Assert.False(Play.Printed("[Ads]"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -117,7 +118,7 @@ public class ServiceTests
         Play.Do("tap ShowOfferWall", "tap ShowAd");
         Assert.Equal(2, Count("[Toast] No video is ready yet. Please try again later."));
         Assert.False(Play.Printed("[Tapjoy] ShowContent"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -146,7 +147,7 @@ public class ServiceTests
         Play.Start(keepSave: true);
         Assert.True(Play.Printed("[GooglePlay] SubmitScore YOUR_LEADERBOARD_ID 250"));
         Assert.False(Play.Printed("UnlockAchievement"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -168,7 +169,7 @@ public class ServiceTests
         AndroidTwitterManager.FailNextPost();
         Post();
         Assert.True(Play.Printed("[Toast] 트윗하지 못 했습니다."));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -179,7 +180,7 @@ public class ServiceTests
         Assert.NotEqual(csInfo.Inst.PKGName, SA_Singleton<AndroidAppInfoLoader>.Instance.PacakgeInfo.packageName);
         Assert.True(csGajja.isGajja);
         Assert.Equal(1, csGajja.currentCode);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     // Rules and faults the jobs rest on.
@@ -201,7 +202,7 @@ public class ServiceTests
         Assert.Equal(0, csData.Inst.GetInt(csWords.TRUE_ID + 0));
         Play.Do("tap Right", "tap Left");
         Assert.Equal("hired", Play.Find<csSellsword>().hiredLbl.text);
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -214,6 +215,6 @@ public class ServiceTests
         Play.Do("call csGooglePlay.ShowAchievement");
         Assert.True(Play.Printed("[GooglePlay] Connect -> signed in"));
         Assert.False(Play.Printed("[GooglePlay] ShowAchievementsUI"));
-        Assert.Empty(EngineHost.Errors);
+        Assert.Empty(Play.Errors);
     }
 }

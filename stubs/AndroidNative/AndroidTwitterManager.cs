@@ -1,4 +1,4 @@
-// Stand-in for the Android native plug-in's Twitter: Init signs in; Post prints the text and answers success (a test's FailNextPost() makes one fail).
+// Stand-in for the Android native plug-in's Twitter: Init signs in; Post prints the text and answers success on the next frame (a test's FailNextPost() makes one fail).
 using System;
 using UnityEngine;
 
@@ -15,6 +15,7 @@ public class TWResult
 public class AndroidTwitterManager : SA_Singleton<AndroidTwitterManager>
 {
     bool failNext;
+    TWResult answer;
 
     public event Action<TWResult> OnPostingCompleteAction;
 
@@ -37,6 +38,15 @@ public class AndroidTwitterManager : SA_Singleton<AndroidTwitterManager>
         bool ok = !failNext;
         failNext = false;
         Debug.Log("[Twitter] Post \"" + status + "\"" + (ok ? " -> posted" : " -> failed"));
-        OnPostingCompleteAction?.Invoke(new TWResult(ok));
+        answer = new TWResult(ok);
+    }
+
+    // The plug-in's answer comes back on a later frame, not inside the call.
+    void Update()
+    {
+        TWResult result = answer;
+        answer = null;
+        if (result != null)
+            OnPostingCompleteAction?.Invoke(result);
     }
 }
