@@ -64,10 +64,13 @@ public static class Kit
         }
     }
 
-    /// <summary>Silent clips of half a second.</summary>
-    public static AudioClip[] Clips(int count)
+    /// <summary>A player of sounds (csMusic, csSoundManager) with its channels and silent clips of half a second.</summary>
+    public static T Audio<T>(string name, int channels, int clips) where T : MonoBehaviour
     {
-        return Many(count, i => AudioClip.Create("clip" + i, 22050, 1, 44100, false));
+        T player = Add<T>(name);
+        Set(player, "channelCount", channels);
+        Set(player, "clips", Many(clips, i => AudioClip.Create("clip" + i, 22050, 1, 44100, false)));
+        return player;
     }
 
     public static csObjectPool.Pool Pool(GameObject prefab, int amount)

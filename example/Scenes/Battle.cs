@@ -89,12 +89,8 @@ public static class Battle
         pool.skill = Kit.Pool(EngineHost.Prefab("Skill"), 0);
         Kit.Add<csHUDManager>("HUDManager");
         Kit.Add<csCoinDestination>("CoinDestination", ui).transform.localPosition = new Vector3(-300, 600, 0);
-        csMusic music = Kit.Add<csMusic>("Music");
-        Kit.Set(music, "channelCount", 1);
-        Kit.Set(music, "clips", Kit.Clips(1));
-        csSoundManager sound = Kit.Add<csSoundManager>("SoundManager");
-        Kit.Set(sound, "channelCount", 4);
-        Kit.Set(sound, "clips", Kit.Clips(11));
+        Kit.Audio<csMusic>("Music", 1, 1);
+        Kit.Audio<csSoundManager>("SoundManager", 4, 11);
         return ui;
     }
 }

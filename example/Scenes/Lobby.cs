@@ -23,12 +23,8 @@ public static class Lobby
         csObjectPool pool = Kit.Add<csObjectPool>("ObjectPool");
         pool.poolList = new[] { Kit.Pool(DeployCard(), 0), Kit.Pool(MercCard(), 15), Kit.Pool(ItemCard(), 0) };
         pool.skill = Kit.Pool(SkillRow(), 0);
-        csMusic music = Kit.Add<csMusic>("BGM");
-        Kit.Set(music, "channelCount", 1);
-        Kit.Set(music, "clips", Kit.Clips(1));
-        csSoundManager sound = Kit.Add<csSoundManager>("SoundManager");
-        Kit.Set(sound, "channelCount", 4);
-        Kit.Set(sound, "clips", Kit.Clips(4));
+        Kit.Audio<csMusic>("BGM", 1, 1);
+        Kit.Audio<csSoundManager>("SoundManager", 4, 4);
 
         GameObject Box(string field)
         {
