@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class DataTests
@@ -37,6 +38,22 @@ public class DataTests
             Assert.All(d.GetSkillValue(star).Split(','), v => int.Parse(v));
         }
         Assert.True(Enumerable.Range(1, 5).Sum(d.GetUnitLevelUpCost) <= 460);
+    }
+
+    [Fact]
+    public void LocalizedLabelsShowTheirWordInTheSystemLanguage()
+    {
+        Play.StartCompleted();
+        Assert.Equal("Place at least 4 knights", DeployHint());
+        Play.Start("ko-KR", keepSave: true);
+        Assert.Equal("기사를 4명 이상 배치하세요", DeployHint());
+    }
+
+    /// <summary>The deploy box's hint, a csLocalize label, as the box opens for the first stage.</summary>
+    static string DeployHint()
+    {
+        Play.Do("tap ReadyBtn", "tap 0", "wait 0.1", "tap Stage1", "wait 0.1");
+        return GameObject.Find("deployHint").GetComponent<UILabel>().text;
     }
 
     /// <summary>Five decimal columns from firstFloat on, whole numbers elsewhere.</summary>

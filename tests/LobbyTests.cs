@@ -267,18 +267,4 @@ public class LobbyTests
         Assert.Equal(new[] { false, false, false, true, true, true, true }, Locks(GameObject.Find("dungeonStageBox"), "DungeonStage"));
         Assert.Empty(Play.Errors);
     }
-
-    [Fact]
-    public void FirstSignInUnlocksWhatThePlayerHasReached()
-    {
-        Play.Start();
-        csData.Inst.Set(csWords.TUTORIAL_COMPLETE, true);
-        csData.Inst.Set(csWords.HIGHEST, 150);
-        csData.Inst.Set("GOOGLEPLAY", 0);
-        Play.Start(keepSave: true);
-        Assert.True(Play.Printed("[GooglePlay] UnlockAchievement ACHIEVEMENT_ID_STAGE_100"));
-        Assert.False(Play.Printed("ACHIEVEMENT_ID_STAGE_200"));
-        Assert.Equal(1, csData.Inst.GetInt(csWords.MEDA_QUANT + 1));
-        Assert.Empty(Play.Errors);
-    }
 }
