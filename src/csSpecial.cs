@@ -26,11 +26,9 @@ public class csSpecial : MonoBehaviour
     BetterList<int> runes=new BetterList<int>();
     BetterList<int> goldQuant=new BetterList<int>();
     BetterList<int> runeQuant=new BetterList<int>();
-    [HideInInspector]public csPanel[] panelScs=new csPanel[6];
+    [HideInInspector]public csPanel[] panelScs=new csPanel[5];
     /// <summary>
-    /// Panel positions for slots 0 to 4, 72 units apart, front slot at the top. There are only five
-    /// entries while panelScs has six slots, so any index of 5 or more taken from this table is out
-    /// of range.
+    /// Panel positions for slots 0 to 4, 72 units apart, front slot at the top.
     /// </summary>
     readonly Vector2[] panelVecs=
     {
