@@ -73,7 +73,7 @@ public class SpecialTests
     /// <summary>The drops the result box shows, as save keys and quantities (GOLD for gold).</summary>
     static List<KeyValuePair<string, int>> Drops()
     {
-        return UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure") && t.spriteName != null && t.spriteName != "").Select(t =>
+        return UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure") && !string.IsNullOrEmpty(t.spriteName)).Select(t =>
         {
             string kind = new string(t.spriteName.TakeWhile(char.IsLetter).ToArray());
             int q = int.Parse(Text("TreasureLbl" + t.name.Substring(8)));
@@ -124,7 +124,7 @@ public class SpecialTests
     {
         Enter(d => d.Set(csWords.SPECIAL_CLEAR, 2), "tap ReadyBtn", "tap Tab3", "tap s7", "tap StartBtn");
         Play.Do("wait 30");
-        Assert.Equal(("Loss", 2, 0), (Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH) - 4));
+        Assert.Equal(("Loss", 2, 4), (Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH)));
         Assert.True(GameObject.Find("ResultBox").activeSelf);
         Assert.Empty(Drops());
         Play.Do("tap ReplayBtn", "wait 0.2");
