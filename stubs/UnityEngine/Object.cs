@@ -328,7 +328,7 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get; set; }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return parentTf == null ? scale : Vector3.Scale(parentTf.lossyScale, scale); }
         }
