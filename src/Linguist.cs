@@ -6,7 +6,17 @@ using UnityEngine;
 public class Linguist : MonoBehaviour
 {
     static Linguist inst;
-    public static Linguist Inst { get { if (inst == null) inst = FindObjectOfType<Linguist>(); return inst; } }
+    public static Linguist Inst
+    {
+        get
+        {
+            if (inst == null)
+            {
+                inst = FindObjectOfType<Linguist>();
+            }
+            return inst;
+        }
+    }
 
     public LanguageUID currentLanguage;
 

@@ -575,7 +575,7 @@ public class csBattleManager : MonoBehaviour {
                     return;
                 }
                 break;
-            case 3:
+            default:
                 if (csData.Inst.Chapter > 32)
                 {
                     csData.Inst.Chapter -= 1;

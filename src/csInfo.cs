@@ -10,7 +10,17 @@ using System.Text.RegularExpressions;
 public class csInfo : MonoBehaviour
 {
     static csInfo inst;
-    public static csInfo Inst { get { if (inst == null) inst = FindObjectOfType<csInfo>(); return inst; } }
+    public static csInfo Inst
+    {
+        get
+        {
+            if (inst == null)
+            {
+                inst = FindObjectOfType<csInfo>();
+            }
+            return inst;
+        }
+    }
 
     public string PKGName { get { return "com.example.knights"; } }
     /// <summary>

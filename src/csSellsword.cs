@@ -147,6 +147,7 @@ public class csSellsword : MonoBehaviour
         
         // Slots 3 and 4 hold a trait and a weapon trait; only the first one that is not "0" is
         // shown, and an empty value clears the label.
+        neckAbilLbl.text = string.Empty;
         for (int i = 3; i < 5; ++i)
         {
             if (neckStat[i] != "0")

@@ -159,8 +159,6 @@ public class csShop : MonoBehaviour
     private void Create()
     {
         GoldUpdate();
-        // Each opening rolls the potions anew, so the ids of the last opening are dropped.
-        miscIDs.Clear();
         potiIDs.Clear();
 
         int num = 0;

@@ -132,21 +132,28 @@ public class BattleTests
         Fight(true);
         Play.Do("wait 2", "tap NextBtn", "wait 0.2");
         Assert.Equal(("battle", 0, 2), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
-        csData.Inst.Stage = 6;
-        Play.Do("call csBattleManager.StartBtn", "wait 0.2");
-        Assert.Equal(("battle", 1, 0), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
-        csData.Inst.Chapter = 8;
-        csData.Inst.Stage = 6;
-        Play.Do("call csBattleManager.StartBtn", "wait 0.2");
-        Assert.Equal(("setting", 8), (Application.loadedLevelName, csData.Inst.Chapter));
-        csData.Inst.Set(csWords.SPECIAL_CLEAR, 1);
-        csData.Inst.Stage = 6;
+        // NextBtn after a chapter's last stage: the next chapter, or the lobby past the last open one.
+        (string, int, int) Next(int chapter, int specialClear = 0)
+        {
+            csData.Inst.Set(csWords.SPECIAL_CLEAR, specialClear);
+            csData.Inst.Chapter = chapter;
+            csData.Inst.Stage = 6;
+            Application.LoadLevel("battle");
+            Play.Do("wait 0.2");
+            csBattleManager.Inst.StartBtn();
+            Play.Do("wait 0.2");
+            return (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage);
+        }
+        Assert.Equal(("battle", 1, 0), Next(0));
+        Assert.Equal(("setting", 8, 0), Next(8));
+        Assert.Equal(("battle", 9, 0), Next(8, 1));
+        Assert.Equal(("setting", 32, 0), Next(32, 4));
         Application.LoadLevel("battle");
-        Play.Do("wait 0.2", "call csBattleManager.StartBtn", "wait 0.2");
-        Assert.Equal(("battle", 9, 0), (Application.loadedLevelName, csData.Inst.Chapter, csData.Inst.Stage));
-        Play.Do("wait 3", "call csBattleManager.ReplayBtn", "wait 0.2");
+        Play.Do("wait 3");
+        csBattleManager.Inst.ReplayBtn();
+        Play.Do("wait 0.2");
         Assert.Equal(("battle", 0, csBattleStat.GAME_STATE.MOVE), (Application.loadedLevelName, csBattleManager.Inst.Wave, Stat.gState));
-        Play.Do("call csBattleManager.BackBtn", "wait 0.2");
+        Play.Do("key escape", "tap BackBtn", "wait 0.2");
         Assert.Equal("setting", Application.loadedLevelName);
         Assert.Empty(Play.Errors);
     }

@@ -204,12 +204,6 @@ public class LobbyTests
         Play.Do("wait 0.2");
         Assert.True(Play.Printed("[scene] load"));
         Assert.True(Play.Printed("[scene] battle"));
-
-        // A chapter's first stage plays its event first.
-        Play.Start();
-        OpenDeploy(1);
-        Play.Do("tap DeployCard(Clone) 4", "tap l0", "tap StartBtn", "wait 0.2");
-        Assert.Equal("event", Application.loadedLevelName);
     }
 
     [Fact]

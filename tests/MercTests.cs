@@ -179,14 +179,13 @@ public class MercTests
     {
         Play.Start();
         Play.Do("tap SkillBtn", "wait 0.1");
-        Transform list = GameObject.Find("skillList").transform;
-        Assert.Equal(1, list.childCount);
+        System.Func<string, string[]> rows = name => Object.FindObjectsOfType<UILabel>()
+            .Where(l => l.name == name && l.transform.parent.name == "SkillRow(Clone)").Select(l => l.text).ToArray();
         Assert.Equal(new[] { "Lv.1", "Charge", "Rushes at the enemy. Ignores defence." },
-            new[] { "lvLbl", "nameLbl", "explaLbl" }.Select(l => list.GetChild(0).FindChild(l).GetComponent<UILabel>().text));
+            new[] { "lvLbl", "nameLbl", "explaLbl" }.SelectMany(rows));
         Data.DiscoverSkill(10);
         Play.Do("tap SkillBtn", "tap SkillBtn", "wait 0.1");
-        Assert.Equal(2, list.childCount);
-        Assert.Equal("Piercing Arrow", list.GetChild(1).FindChild("nameLbl").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { "Charge", "Piercing Arrow" }, rows("nameLbl"));
         Assert.Empty(Play.Errors);
     }
 

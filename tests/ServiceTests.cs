@@ -54,6 +54,9 @@ public class ServiceTests
         Assert.Equal((false, true, "Share your Statistics on Twitter"), (s.priceLbl.gameObject.activeSelf, s.shareLbl.gameObject.activeSelf, s.shareLbl.text));
         Play.Do("tap Right");
         Assert.Equal("ch_-3", s.charaSpr.spriteName);
+        // Once round: the Mercenary's necklace has no ability, whatever the last class's had.
+        Play.Do("tap Right", "tap Right", "tap Right", "tap Right", "tap Right");
+        Assert.Equal(("ch_-3", ""), (s.charaSpr.spriteName, s.neckAbilLbl.text));
 
         Play.Do("tap GemHire");
         Assert.True(Play.Printed("[Preloader] show: Checking your gems..."));

@@ -85,7 +85,7 @@ public static class Battle
         GameObject enemy = (GameObject)Resources.Load("Unit/b");
         csObjectPool pool = Kit.Add<csObjectPool>("ObjectPool");
         pool.poolList = new[] { Kit.Pool(Prefabs.Panel(), 0), Kit.Pool(Prefabs.Hud(), 10), Kit.Pool(Prefabs.Coin(), 0), Kit.Pool(enemy, 0),
-            Kit.Pool(Prefabs.ItemCard(), 0), Kit.Pool(null, 0), Kit.Pool(null, 0), Kit.Pool(enemy, 6) };
+            Kit.Pool(Prefabs.ItemCard("Item"), 0), Kit.Pool(null, 0), Kit.Pool(null, 0), Kit.Pool(enemy, 6) };
         pool.skill = Kit.Pool(EngineHost.Prefab("Skill"), 0);
         Kit.Add<csHUDManager>("HUDManager");
         Kit.Add<csCoinDestination>("CoinDestination", ui).transform.localPosition = new Vector3(-300, 600, 0);

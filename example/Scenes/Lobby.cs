@@ -21,7 +21,7 @@ public static class Lobby
         csMercManager mercs = Kit.Add<csMercManager>("MercManager");
         csItemManager items = Kit.Add<csItemManager>("ItemManager");
         csObjectPool pool = Kit.Add<csObjectPool>("ObjectPool");
-        pool.poolList = new[] { Kit.Pool(DeployCard(), 0), Kit.Pool(MercCard(), 15), Kit.Pool(ItemCard(), 0) };
+        pool.poolList = new[] { Kit.Pool(DeployCard(), 0), Kit.Pool(MercCard(), 15), Kit.Pool(Prefabs.ItemCard("ItemCard"), 0) };
         pool.skill = Kit.Pool(SkillRow(), 0);
         Kit.Audio<csMusic>("BGM", 1, 1);
         Kit.Audio<csSoundManager>("SoundManager", 4, 4);
@@ -91,15 +91,13 @@ public static class Lobby
 
         // Deploy: the knights' cards (pool 0) in a clipped grid, six slots l0-l5.
         GameObject deployBox = Box("deployBox");
-        UIPanel grid = Kit.Add<UIPanel>("ScrollView", deployBox.transform);
-        grid.baseClipRegion = new Vector4(0, 0, 380, 296);
-        Kit.Set(deploy, "charaInDplBx", Kit.Obj("Grid", grid.transform).transform);
+        Kit.Set(deploy, "charaInDplBx", Grid(deployBox.transform));
         Kit.Set(deploy, "highlightBox", Kit.Obj("highlightBox", deployBox.transform, false));
         deploy.iconSprs = Kit.Many(6, i => Kit.Button("l" + i, deployBox.transform, deploy, "SelectLoc").AddComponent<UISprite>());
         Kit.Button("StartBtn", deployBox.transform, deploy, "StartBtn");
         Kit.Label("deployHint", deployBox.transform).gameObject.AddComponent<csLocalize>().id = StringUID.INFO_DEPLOY;
 
-        // The boxes that csMercManager, csItemManager and csSkillManager (issue 6) fill.
+        // The boxes that csMercManager, csItemManager and csSkillManager fill.
         GameObject mercBox = Box("mercBox");
         lm.addUnitGoldLbl = Kit.Label("addUnitGoldLbl", mercBox.transform);
         GameObject charaInfo = Kit.Obj("charaInfoBox", mercBox.transform, false);
@@ -214,7 +212,7 @@ public static class Lobby
         return card;
     }
 
-    /// <summary>Pool 1: a knight's card in the merc box (issue 6 wires it).</summary>
+    /// <summary>Pool 1: a knight's card in the merc box; csMercManager wires its button.</summary>
     static GameObject MercCard()
     {
         GameObject card = EngineHost.Prefab("MercCard");
@@ -222,15 +220,6 @@ public static class Lobby
         card.AddComponent<UIButton>();
         Kit.Fill(template);
         Kit.Set(template, "stars", Stars(card));
-        return card;
-    }
-
-    /// <summary>Pool 2: an item card; csItemManager wires its button.</summary>
-    static GameObject ItemCard()
-    {
-        GameObject card = EngineHost.Prefab("ItemCard");
-        card.AddComponent<UIButton>();
-        Kit.Fill(card.AddComponent<csItemTemplate>());
         return card;
     }
 

@@ -61,10 +61,10 @@ public static class Prefabs
         return c;
     }
 
-    /// <summary>An item card: its icon, its quantity and its button.</summary>
-    public static GameObject ItemCard()
+    /// <summary>An item card (the lobby's and the shop's pools): its icon, its quantity and its button.</summary>
+    public static GameObject ItemCard(string name)
     {
-        GameObject card = EngineHost.Prefab("Item");
+        GameObject card = EngineHost.Prefab(name);
         UISprite icon = Kit.Add<UISprite>("Icon", card.transform);
         UILabel quant = Kit.Label("Quant", card.transform);
         card.AddComponent<UIButton>();

@@ -69,8 +69,8 @@ public class LTDescr
         {
             return t;
         }
-        // Spring: overshoots the end, swings back and settles on it at t = 1.
-        return (float)((Math.Sin(t * Math.PI * (0.2 + 2.5 * t * t * t)) * Math.Pow(1 - t, 2.2) + t) * (1 + 1.2 * (1 - t)));
+        // Spring: a swing about the end that shrinks to nothing at t = 1, past it first.
+        return 1f - (1f - t) * (1f - t) * (float)Math.Cos(3 * Math.PI * t);
     }
 }
 

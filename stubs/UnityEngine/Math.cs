@@ -74,16 +74,13 @@ namespace UnityEngine
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         }
 
-        /// <summary>Moves towards the target as a critically damped spring.</summary>
+        /// <summary>Closes a share of the gap each frame, most of it within smoothTime; the velocity is this frame's move.</summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            float omega = 2f / Math.Max(0.0001f, smoothTime);
-            float x = omega * Time.deltaTime;
-            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            Vector3 change = current - target;
-            Vector3 temp = (currentVelocity + change * omega) * Time.deltaTime;
-            currentVelocity = (currentVelocity - temp * omega) * decay;
-            return target + (change + temp) * decay;
+            float dt = Time.deltaTime;
+            Vector3 next = current + (target - current) * Math.Min(1f, 3f * dt / Math.Max(0.0001f, smoothTime));
+            currentVelocity = dt > 0 ? (next - current) * (1f / dt) : zero;
+            return next;
         }
 
         public override string ToString()

@@ -360,13 +360,6 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Transform FindChild(string name)
         {
             Transform t = this;
