@@ -154,6 +154,38 @@ public class csMercManager : MonoBehaviour
         weaponView.SetActive(knight);
     }
 
+    /// <summary>
+    /// The info box's King button: opens the King box for the open knight once the queen is saved
+    /// and while there is no King yet.
+    /// </summary>
+    public void KingBtn()
+    {
+        if (!csData.Inst.GetBool(csWords.SAVE_QUEEN) || csData.Inst.GetInt(csWords.IS_THERE_KING) > 0)
+        {
+            csLobbyManager.Inst.UnavailableSound();
+            return;
+        }
+        csLobbyManager.Inst.ClickSound();
+        kingBox.SetActive(true);
+        csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.KINGMAKER;
+    }
+
+    /// <summary>
+    /// The King box's confirm button: the open knight becomes the King (class -1), the one knight
+    /// that the King's load fields.
+    /// </summary>
+    public void KingConfirmBtn()
+    {
+        csData.Inst.Set(csWords.CLASS + casheMrcTmplt.GetID(), -1);
+        csData.Inst.Set(csWords.IS_THERE_KING, 1);
+        casheMrcTmplt.SetClass(-1);
+        SetClass(-1);
+        kingBox.SetActive(false);
+        csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.MERC_VIEW;
+        csLobbyManager.Inst.OpenKingsload();
+        csLobbyManager.Inst.EventSound();
+    }
+
     public void SetCashe(csMercTemplate template)
     {
         casheMrcTmplt = template;

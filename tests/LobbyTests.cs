@@ -207,7 +207,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void SpecialButtonsWaitForTheirClearStageAndKingsLoadGoesToTheSpecialScene()
+    public void SpecialButtonsWaitForTheirClearStage()
     {
         Play.Start();
         Play.Do("tap ReadyBtn", "tap s1");
@@ -218,11 +218,6 @@ public class LobbyTests
         Assert.Equal(1, csData.Inst.Special);
         Assert.NotNull(GameObject.Find("deployBox"));
         Assert.Empty(Play.Errors);
-
-        Play.Do("call csLobbyManager.OpenKingsload", "tap KingsLoad", "wait 0.2");
-        Assert.Equal(9, csData.Inst.Special);
-        Assert.True(Play.Printed("[scene] load"));
-        Assert.Equal("special", Application.loadedLevelName);
     }
 
     [Fact]

@@ -225,15 +225,33 @@ public class SpecialTests
     }
 
     [Fact]
-    public void TheKingAloneHoldsSlot4AgainstTheEndlessWavesAndKeepsTheirLoot()
+    public void AKnightCrownedOnceTheQueenIsSavedHoldsSlot4AloneInTheKingsLoadAndKeepsItsLoot()
     {
+        // Knight 1's card is the fourth; before the queen is saved its King button opens nothing.
         Enter(d =>
         {
-            d.Set(csWords.IS_THERE_KING, 1);
-            d.Set(csWords.CLASS + 2, -1);
-            d.Set(csWords.ATK + 2, 300f);
-            d.Set(csWords.HP + 2, 3000f);
-        }, "tap KingsLoad");
+            d.Set(csWords.ATK + 1, 300f);
+            d.Set(csWords.HP + 1, 3000f);
+        }, "tap MercBtn", "tap MercCard(Clone) 4", "tap KingBtn");
+        csMercManager merc = csMercManager.Inst;
+        Assert.False(merc.KingBox.activeSelf);
+        csData.Inst.Set(csWords.SAVE_QUEEN, true);
+        Play.Do("tap KingBtn");
+        Assert.Equal((true, csLobbyManager.UISTATE.KINGMAKER), (merc.KingBox.activeSelf, csLobbyManager.Inst.uiState));
+        Play.Do("key escape");
+        Assert.Equal((false, csLobbyManager.UISTATE.MERC_VIEW, 0), (merc.KingBox.activeSelf, csLobbyManager.Inst.uiState, Save(csWords.IS_THERE_KING)));
+        Assert.Null(GameObject.Find("KingsLoad"));
+        Play.Do("tap KingBtn", "tap KingConfirmBtn");
+        Assert.Equal((false, csLobbyManager.UISTATE.MERC_VIEW, -1, 1), (merc.KingBox.activeSelf, csLobbyManager.Inst.uiState, Save(csWords.CLASS + 1), Save(csWords.IS_THERE_KING)));
+        Assert.Equal((csInfo.Inst.GetClassName(-1), 1), (Text("classLbl"), UnityEngine.Object.FindObjectsOfType<csMercTemplate>().Count(c => c.GetClass() == -1)));
+        Assert.NotNull(GameObject.Find("KingsLoad"));
+        Play.Do("tap KingBtn");
+        Assert.False(merc.KingBox.activeSelf);
+
+        Play.Start(keepSave: true);
+        Play.Do("tap StatisticBtn");
+        Assert.Equal(Color.white, Play.Find<csStatistic>().charaSprs[40].color);
+        Go("tap StatisticBtn", "tap KingsLoad");
         Play.Do("wait 2");
         Assert.Equal(("special", 9), (Application.loadedLevelName, csData.Inst.Special));
         Assert.Equal(new[] { "-", "-", "-", "-", "-1_ani", "-" }, Clips(0));

@@ -105,7 +105,10 @@ public static class Lobby
         csTransformerBox transformer = new csTransformerBox();
         Kit.Set(transformer, "box", Kit.Obj("transformerBox", mercBox.transform, false));
         Kit.Set(mercs, "charaInfoBox", charaInfo);
-        Kit.Set(mercs, "kingBox", Kit.Obj("kingBox", mercBox.transform, false));
+        GameObject kingBox = Kit.Obj("kingBox", mercBox.transform, false);
+        Kit.Set(mercs, "kingBox", kingBox);
+        Kit.Button("KingBtn", charaInfo.transform, mercs, "KingBtn");
+        Kit.Button("KingConfirmBtn", kingBox.transform, mercs, "KingConfirmBtn");
         Kit.Set(mercs, "transformerBox", transformer);
         Kit.Set(mercs, "charaInMrcBx", Grid(mercBox.transform));
         // The open knight: its view (level up, equipment slots 0-4) and its weapon's view.
