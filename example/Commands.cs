@@ -1,10 +1,9 @@
-using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>The host's typed commands: wait, call, tap, touch, key, show.</summary>
+/// <summary>The host's typed commands: wait, tap, touch, key, show. Each reaches only what the screen offers.</summary>
 public static class Commands
 {
     /// <summary>Runs one command; a script's exception is logged and the game goes on, as in the engine.</summary>
@@ -23,7 +22,7 @@ public static class Commands
 
     static void Dispatch(string line)
     {
-        string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] w = line.Trim().Split(' ', 3, System.StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)
             return;
         switch (w[0])
@@ -31,11 +30,9 @@ public static class Commands
             case "wait":
                 EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
                 break;
-            case "call":
-                Call(w[1], w.Length > 2 ? w[2] : null);
-                break;
             case "tap":
                 Tap(w[1], w.Length > 2 ? int.Parse(w[2]) : 1);
+                EngineHost.Frame();
                 break;
             case "touch":
                 EngineHost.Touch(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
@@ -46,8 +43,7 @@ public static class Commands
                 EngineHost.Frame();
                 break;
             case "show":
-                foreach (UILabel lbl in UnityEngine.Object.FindObjectsOfType<UILabel>())
-                    Debug.Log(lbl.name + ": " + lbl.text);
+                Show();
                 break;
             default:
                 Debug.Log("unknown command: " + line);
@@ -55,44 +51,40 @@ public static class Commands
         }
     }
 
-    /// <summary>What a button's onClick does: calls a public method of the live component, with a new
-    /// object named arg for a GameObject parameter, a label showing arg for a UILabel one, else arg.</summary>
-    static void Call(string target, string arg)
+    /// <summary>Every visible label's text, sprite's name and toggle's state, from the top of the screen down.</summary>
+    static void Show()
     {
-        string[] tm = target.Split('.');
-        Type type = typeof(csData).Assembly.GetType(tm[0]);
-        UnityEngine.Object live = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
-        MethodInfo m = type?.GetMethods().FirstOrDefault(x => x.Name == tm[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
-        if (!live || m == null)
+        foreach (Component c in Object.FindObjectsOfType<Component>().OrderBy(c => -c.transform.position.y))
         {
-            Debug.Log("nothing to call: " + target);
-            return;
+            if (c is UILabel lbl)
+                Debug.Log(lbl.name + ": " + lbl.text);
+            else if (c is UISprite spr && !string.IsNullOrEmpty(spr.spriteName))
+                Debug.Log(spr.name + ": [" + spr.spriteName + "]");
+            else if (c is UIToggle toggle)
+                Debug.Log(toggle.name + ": " + (toggle.value ? "[x]" : "[ ]"));
         }
-        object[] args = m.GetParameters().Select(p => Argument(p.ParameterType, arg)).ToArray();
-        m.Invoke(live, args);
     }
 
-    static object Argument(Type type, string arg)
-    {
-        if (type == typeof(GameObject))
-            return new GameObject(arg);
-        if (type == typeof(UILabel))
-        {
-            UILabel lbl = new GameObject("Label").AddComponent<UILabel>();
-            lbl.text = arg;
-            return lbl;
-        }
-        return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-    }
-
-    /// <summary>Clicks the n-th active object of that name: its UIButton's onClick.</summary>
+    /// <summary>Clicks the n-th active object of that name: its UIButton's onClick, unless an active Lock
+    /// lies over it or the tutorial's panel covers the screen and it is not one of the tutorial's own.</summary>
     static void Tap(string name, int n)
     {
-        GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
+        GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
         UIButton button = go == null ? null : go.GetComponent<UIButton>();
+        Transform lockTf = go == null ? null : go.transform.FindChild("Lock");
+        GameObject tutorial = GameObject.FindWithTag("Tutorial");
         if (button == null)
             Debug.Log("nothing to tap: " + name);
+        else if (lockTf != null && lockTf.gameObject.activeSelf)
+            Debug.Log(name + " is locked");
+        else if (tutorial != null && !Within(go.transform, tutorial.transform))
+            Debug.Log(name + " is under the tutorial");
         else
             EventDelegate.Execute(button.onClick);
+    }
+
+    static bool Within(Transform t, Transform root)
+    {
+        return t != null && (t == root || Within(t.parent, root));
     }
 }

@@ -39,10 +39,15 @@ public class BattleTests
         }
     }
 
-    /// <summary>A touch on the front panel's side, or on the other side.</summary>
+    /// <summary>A touch on the front panel's side as `show` tells it, or on the other side: the panels' icons
+    /// are listed top down, the front panel's first (last when the block direction points down).</summary>
     static void Tap(bool right)
     {
-        Play.Do((csBattleManager.Inst.panelScs[0].blockLoc == csPanel.BLOCKLOC.RIGHT) == right ? "touch .75 .3" : "touch .25 .3");
+        int from = EngineHost.Log.Count;
+        Play.Do("show");
+        var icons = EngineHost.Log.Skip(from).Where(l => l.StartsWith("Left") || l.StartsWith("Right"));
+        bool front = (csData.Inst.IsDownward ? icons.Last() : icons.First()).StartsWith("Right");
+        Play.Do(front == right ? "touch .75 .3" : "touch .25 .3");
     }
 
     /// <summary>An object under the battle's UI root, shown or not.</summary>
@@ -89,19 +94,24 @@ public class BattleTests
         Assert.True(csObjectPool.Inst.skill.pooledObjects.Count > 0);
         Assert.True(Play.Printed("[Analytics] SendEvent 0/2"));
         Assert.True(Play.Printed("[Twitter] Post \"Highest combo! " + Save(csWords.HIGHEST)));
+        // The loot as `show` prints it: "Treasure0: [ring3]", "TreasureLbl0: 2".
         long gold = (int)Stat.gold;
-        UISprite[] drops = UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure")).ToArray();
+        int from = EngineHost.Log.Count;
+        Play.Do("show");
+        var shown = EngineHost.Log.Skip(from).Where(l => l.StartsWith("Treasure")).Select(l => l.Split(": ")).ToDictionary(p => p[0], p => p[1]);
+        string[] drops = shown.Keys.Where(k => !k.StartsWith("TreasureLbl")).ToArray();
         Assert.NotEmpty(drops);
-        foreach (UISprite t in drops)
+        foreach (string t in drops)
         {
-            string kind = new string(t.spriteName.TakeWhile(char.IsLetter).ToArray());
-            int q = int.Parse(Text("TreasureLbl" + t.name.Substring(8)));
+            string sprite = shown[t].Trim('[', ']');
+            string kind = new string(sprite.TakeWhile(char.IsLetter).ToArray());
+            int q = int.Parse(shown["TreasureLbl" + t.Substring(8)]);
             if (kind == "gold")
                 gold += q;
             else if (kind == "misc")
-                loot[csWords.MISC_QUANT + t.spriteName.Substring(4)] += q;
+                loot[csWords.MISC_QUANT + sprite.Substring(4)] += q;
             else
-                loot[kind.ToUpper() + "_QUANT" + (int.Parse(t.spriteName.Substring(4)) + 1)] += q;
+                loot[kind.ToUpper() + "_QUANT" + (int.Parse(sprite.Substring(4)) + 1)] += q;
         }
         Assert.All(loot, p => Assert.Equal(p.Value, Save(p.Key)));
         Assert.Equal(gold, csData.Inst.GetLong(csWords.GOLD));
@@ -175,22 +185,6 @@ public class BattleTests
         Assert.True(UI("PauseBox").activeSelf && Time.timeScale < 0.5f);
         Play.Do("tap BackBtn", "wait 0.1");
         Assert.Equal(("setting", 1f), (Application.loadedLevelName, Time.timeScale));
-        Assert.Empty(Play.Errors);
-    }
-
-    [Fact]
-    public void TheBattleTutorialStopsTheGameUntilContinue()
-    {
-        Play.Start("ko-KR");
-        Deploy(0, 1);
-        Play.Do("wait 3");
-        Assert.Equal((csBattleStat.GAME_STATE.TUTORIAL, 0f), (Stat.gState, Time.timeScale));
-        Assert.StartsWith("허허", Text("TutorLbl"));
-        Assert.DoesNotContain(csGrid.Inst.GridUnits.Skip(6), u => u);
-        Play.Do("tap ContinueBtn", "wait 3");
-        Assert.True(csData.Inst.GetBool(csWords.TUTORIAL_COMPLETE));
-        Assert.Equal((csBattleStat.GAME_STATE.FIGHT, 1f), (Stat.gState, Time.timeScale));
-        Assert.Null(GameObject.Find("BattleTutorial"));
         Assert.Empty(Play.Errors);
     }
 

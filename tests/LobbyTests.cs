@@ -65,13 +65,38 @@ public class LobbyTests
     }
 
     [Fact]
+    public void ATapReachesOnlyWhatTheScreenOffersAndRunsAFrame()
+    {
+        // A new save: the tutorial's panel covers the lobby; its own controls reach the game.
+        Play.Start();
+        Play.Do("tap ReadyBtn");
+        Assert.Equal((false, true), (Lobby.ChapterBox.activeSelf, Play.Printed("ReadyBtn is under the tutorial")));
+        Play.Do("tap taptocon");
+        Assert.NotEqual("The Princess has been kidnapped by monsters", Play.Find<csTutorial>().tutorLbl.text);
+
+        // Active locks: a stage beyond the cleared one, a special stage not yet opened, a dungeon stage.
+        Play.StartCompleted();
+        Play.Do("tap ReadyBtn", "tap Tab1", "tap 9", "wait 0.1", "tap Stage1", "tap Tab3", "tap s5");
+        Assert.Equal((null, 0), (GameObject.Find("deployBox"), csData.Inst.Special));
+        Assert.True(Play.Printed("Stage1 is locked"));
+        Play.Do("key escape", "key escape", "tap DungeonChapterBtn", "show");
+        Assert.Contains(EngineHost.Log, l => l.StartsWith("classLbl: ") && l.Length > "classLbl: ".Length);
+        Play.Do("tap 0", "wait 0.1", "tap DungeonStage2");
+        Assert.Equal(csLobbyManager.UISTATE.DUNGEONSTAGE, Lobby.uiState);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
     public void SoundMusicAndBlockTogglesAreSavedAndReadBack()
     {
         Play.StartCompleted();
         Assert.True(Playing("BGM"));
-        Play.Do("tap SoundBtn", "tap SFXBtn", "tap MusicBtn", "tap BlockDirBtn", "call csLobbyManager.ClickSound");
+        Play.Do("tap SoundBtn", "tap SFXBtn", "tap MusicBtn", "tap BlockDirBtn");
+        Lobby.ClickSound();
         string[] off = { "audioOff", "musicOff", "arrowDown" };
         Assert.Equal(off, new[] { Lobby.sfxSpr.spriteName, Lobby.mscSpr.spriteName, Lobby.blockDirSpr.spriteName });
+        Play.Do("show");
+        Assert.True(Play.Printed("SFXBtn: [audioOff]"));
         Assert.False(Playing("BGM"));
         Assert.False(Playing("SoundManager"));
 
@@ -79,9 +104,10 @@ public class LobbyTests
         Assert.Equal(off, new[] { Lobby.sfxSpr.spriteName, Lobby.mscSpr.spriteName, Lobby.blockDirSpr.spriteName });
         Assert.True(csData.Inst.IsDownward);
         Assert.False(Playing("BGM"));
-        Play.Do("call csLobbyManager.ClickSound");
+        Lobby.ClickSound();
         Assert.False(Playing("SoundManager"));
-        Play.Do("tap SoundBtn", "tap SFXBtn", "tap MusicBtn", "call csLobbyManager.ClickSound");
+        Play.Do("tap SoundBtn", "tap SFXBtn", "tap MusicBtn");
+        Lobby.ClickSound();
         Assert.Equal("audioOn", Lobby.sfxSpr.spriteName);
         Assert.True(Playing("BGM"));
         Assert.True(Playing("SoundManager"));
@@ -91,7 +117,7 @@ public class LobbyTests
     [Fact]
     public void StatisticsShowTheSavedCountsAndSwapTheBannerForTheGooglePlusButton()
     {
-        Play.Start();
+        Play.StartCompleted();
         csData data = csData.Inst;
         data.Set(csWords.INFINITE_WAVE, 4);
         data.Set(csWords.TOTAL_TAP, 40);
@@ -120,7 +146,7 @@ public class LobbyTests
     [Fact]
     public void CreditsRollUntilATap()
     {
-        Play.Start();
+        Play.StartCompleted();
         Play.Do("tap SoundBtn", "tap CreditBtn", "wait 1");
         Transform label = GameObject.Find("creditBox").transform.FindChild("Label");
         Assert.True(label.localPosition.y > -800);
@@ -142,11 +168,13 @@ public class LobbyTests
         Assert.True(Play.Printed("[Ads] Show video"));
 
         // Back again closes it and forgets the exit ad, so QuitYes does nothing.
-        Play.Do("key escape", "call csLobbyManager.QuitYes");
+        Play.Do("key escape");
+        Lobby.QuitYes();
         Assert.Null(GameObject.Find("quitBox"));
         Assert.False(EngineHost.QuitRequested);
 
-        Play.Do("call csLobbyManager.OnNeverShowAgain true", "key escape", "wait 0.2");
+        // The warning's "never show again" check, then the box again without it.
+        Play.Do("key escape", "wait 0.2", "tap NeverShowAgain", "key escape", "key escape", "wait 0.2");
         Assert.NotNull(GameObject.Find("quitBox"));
         Assert.Null(GameObject.Find("warningBox"));
         Play.Do("tap QuitYes");
@@ -157,7 +185,7 @@ public class LobbyTests
     [Fact]
     public void ChapterAndStageChoiceLockTheStagesBeyondTheClearedOne()
     {
-        Play.Start();
+        Play.StartCompleted();
         csData.Inst.Set(csWords.CLEAR_STAGE, 23);
         Play.Do("tap ReadyBtn");
         csLobbyManager lobby = Lobby;
@@ -183,7 +211,8 @@ public class LobbyTests
     [Fact]
     public void DeployPlacesKnightsSavesTheFormationAndStartsWithFour()
     {
-        Play.Start();
+        Play.StartCompleted();
+        csData.Inst.Set(csWords.CLEAR_STAGE, 2);
         OpenDeploy(2);
         csDeployBoxManager deploy = Play.Find<csDeployBoxManager>();
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<csDeployTemplate>().Length);
@@ -209,7 +238,7 @@ public class LobbyTests
     [Fact]
     public void SpecialButtonsWaitForTheirClearStage()
     {
-        Play.Start();
+        Play.StartCompleted();
         Play.Do("tap ReadyBtn", "tap s1");
         Assert.Equal(0, csData.Inst.Special);
         Assert.Null(GameObject.Find("deployBox"));
@@ -223,7 +252,7 @@ public class LobbyTests
     [Fact]
     public void LinkButtonsOpenTheirAddresses()
     {
-        Play.Start();
+        Play.StartCompleted();
         Play.Do("tap SoundBtn");
         foreach (string link in new[] { "Homepage", "Instagram", "Twitter", "Facebook", "GooglePlayStore", "PlayFunHomepage", "PlayFunFacebook", "PlayFunTwitter" })
             Play.Do("tap " + link);
@@ -235,7 +264,7 @@ public class LobbyTests
     [Fact]
     public void DungeonShowsTheRewardOfTheDayAndOpensItsStages()
     {
-        Play.Start();
+        Play.StartCompleted();
         csData.Inst.Set(csWords.DUNGEON_CLEAR_STAGE, 23);
         Play.Do("tap DungeonChapterBtn", "wait 0.1");
         csDungeon dungeon = Play.Find<csDungeon>();

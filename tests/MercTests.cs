@@ -67,7 +67,9 @@ public class MercTests
     public void AHiredSellswordGetsACardAndAFullRosterShowsMaxAndRefusesAHire()
     {
         Play.StartCompleted();
-        Play.Do("tap SellswordBtn", "call csSellsword.HireSellsword -3", "key escape", "tap MercBtn");
+        Play.Do("tap SellswordBtn");
+        Play.Find<csSellsword>().HireSellsword(-3);
+        Play.Do("key escape", "tap MercBtn");
         Assert.Equal(5, Cards().Length);
         Assert.Equal("ch_-3", Cards()[4].iconSpr.spriteName);
         for (int i = 6; i <= 15; i++)
@@ -177,7 +179,7 @@ public class MercTests
     [Fact]
     public void SkillBoxListsTheLearnedSkills()
     {
-        Play.Start();
+        Play.StartCompleted();
         Play.Do("tap SkillBtn", "wait 0.1");
         System.Func<string, string[]> rows = name => Object.FindObjectsOfType<UILabel>()
             .Where(l => l.name == name && l.transform.parent.name == "SkillRow(Clone)").Select(l => l.text).ToArray();
@@ -190,7 +192,7 @@ public class MercTests
     }
 
     [Fact]
-    public void LobbyTutorialRunsFromTheFirstContinueToTheBattle()
+    public void TheTutorialRunsFromTheLobbysFirstContinueToTheBattlesContinue()
     {
         Play.Start();
         Play.Do("tap taptocon", "tap taptocon", "tap taptocon", "tap finger");
@@ -228,6 +230,16 @@ public class MercTests
         Play.Do("tap taptocon", "tap finger", "wait 0.2");
         Assert.Equal(4, Data.GetInt(csWords.LOCATION + 2));
         Assert.Equal("event", Application.loadedLevelName);
+
+        // The battle's tutorial stops the game until its Continue, which completes the save's tutorial.
+        Play.Do("wait 10");
+        Assert.Equal(("battle", csBattleStat.GAME_STATE.TUTORIAL, 0f), (Application.loadedLevelName, csBattleStat.Inst.gState, Time.timeScale));
+        Assert.Equal("Read this information to help you defeat the monster king!", Text("TutorLbl"));
+        Assert.DoesNotContain(csGrid.Inst.GridUnits.Skip(6), u => u);
+        Play.Do("tap ContinueBtn", "wait 3");
+        Assert.True(Data.GetBool(csWords.TUTORIAL_COMPLETE));
+        Assert.Equal((csBattleStat.GAME_STATE.FIGHT, 1f), (csBattleStat.Inst.gState, Time.timeScale));
+        Assert.Null(GameObject.Find("BattleTutorial"));
         Assert.Empty(Play.Errors);
     }
 }

@@ -25,18 +25,19 @@ public class ServiceTests
         Assert.True(Play.Printed("[Tapjoy] Connect -> connected"));
         Assert.Equal(2, Count("[Tapjoy] GetCurrencyBalance -> balance 0"));
         TapjoyUnity.Tapjoy.SetBalance(250);
-        Play.Do("call csTapjoy.GetCurrencyBalance");
+        csTapjoy tapjoy = Play.Find<csTapjoy>();
+        tapjoy.GetCurrencyBalance();
         Assert.Equal((250, "250"), (csData.Inst.Gem, Lobby.redgemLbl.text));
         Assert.True(Play.Printed("[Toast] You earned 250 gems!"));
         Assert.Equal(2, Count("[Tapjoy] GetCurrencyBalance -> balance 250"));
-        Play.Do("call csTapjoy.SpendCurrency 50");
+        tapjoy.SpendCurrency(50);
         Assert.Equal((200, "200"), (csData.Inst.Gem, Lobby.redgemLbl.text));
-        Play.Do("call csTapjoy.AwardCurrency 30");
+        tapjoy.AwardCurrency(30);
         Assert.Equal((230, "230"), (csData.Inst.Gem, Lobby.redgemLbl.text));
         Assert.True(Play.Printed("[Toast] You earned 30 gems!"));
         TapjoyUnity.Tapjoy.FailNextBalanceRequest();
-        Play.Do("call csTapjoy.GetCurrencyBalance");
-        Assert.Equal((-1, 230), (Play.Find<csTapjoy>().isConnect, csData.Inst.Gem));
+        tapjoy.GetCurrencyBalance();
+        Assert.Equal((-1, 230), (tapjoy.isConnect, csData.Inst.Gem));
         Assert.Empty(Play.Errors);
     }
 
@@ -89,7 +90,7 @@ public class ServiceTests
         Play.Do("tap RedgemBtn");
         Assert.False(csPay.Inst.isInited);
         Lobby.payLbls[0].text = "price";
-        Play.Do("call csLobbyManager.PayInfo");
+        Lobby.PayInfo();
         Assert.Equal("price", Lobby.payLbls[0].text);
 
         Play.Do("tap 0");
@@ -141,7 +142,7 @@ public class ServiceTests
 
         // A used medal is not given again, nor an unlocked achievement sent again.
         csData.Inst.Set(csWords.MEDA_QUANT + 1, 0);
-        Play.Do("call csData.DiscoverMedal");
+        csData.Inst.DiscoverMedal();
         Assert.Equal((0, 6), (csData.Inst.GetInt(csWords.MEDA_QUANT + 1), Count("UnlockAchievement")));
         Play.Do("tap Acheivement", "tap Leaderboard");
         Assert.True(Play.Printed("[GooglePlay] ShowAchievementsUI"));
@@ -215,7 +216,7 @@ public class ServiceTests
         Scenes.Register();
         Application.LoadLevel(0);
         EngineHost.Frame();
-        Play.Do("call csGooglePlay.ShowAchievement");
+        Play.Find<csGooglePlay>().ShowAchievement();
         Assert.True(Play.Printed("[GooglePlay] Connect -> signed in"));
         Assert.False(Play.Printed("[GooglePlay] ShowAchievementsUI"));
         Assert.Empty(Play.Errors);

@@ -122,9 +122,9 @@ public class SpecialTests
     [Fact]
     public void ASpecialStageIsLostWhenEveryKnightFalls()
     {
-        Enter(d => d.Set(csWords.SPECIAL_CLEAR, 2), "tap ReadyBtn", "tap Tab3", "tap s7", "tap StartBtn");
+        Enter(d => d.Set(csWords.SPECIAL_CLEAR, 6), "tap ReadyBtn", "tap Tab3", "tap s7", "tap StartBtn");
         Play.Do("wait 30");
-        Assert.Equal(("Loss", 2, 4), (Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH)));
+        Assert.Equal(("Loss", 6, 4), (Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH)));
         Assert.True(GameObject.Find("ResultBox").activeSelf);
         Assert.Empty(Drops());
         Play.Do("tap ReplayBtn", "wait 0.2");
@@ -137,7 +137,7 @@ public class SpecialTests
     [Fact]
     public void EachSpecialStagesFirstStartPassesThroughItsEventOnceInOrder()
     {
-        Enter(d => d.Set(csWords.CLEAR_STAGE, 181), "tap ReadyBtn", "tap Tab1", "tap s2", "tap StartBtn");
+        Enter(d => { d.Set(csWords.CLEAR_STAGE, 181); d.Set(csWords.SPECIAL_CLEAR, 4); }, "tap ReadyBtn", "tap Tab1", "tap s2", "tap StartBtn");
         var seen = new List<(string, int, int)>();
         foreach (string s in new[] { "s1", "s1", "s5", "s2", "s2" })
         {
@@ -170,7 +170,7 @@ public class SpecialTests
     [Fact]
     public void TheBossOfSpecial5ComesBackOnceAndOfSpecial6TwiceStrongerEachTime()
     {
-        Enter(d => Strong(d), "tap ReadyBtn", "tap Tab3", "tap s5", "tap StartBtn");
+        Enter(d => { Strong(d); d.Set(csWords.SPECIAL_CLEAR, 5); }, "tap ReadyBtn", "tap Tab3", "tap s5", "tap StartBtn");
         Assert.Equal(new[] { ("3005_0_ani", 12000, 2300), ("3005_1_ani", 36000, 6900) }, Phases());
         Assert.Equal(2300 + 6900, (int)Stat.gold);
         Go("tap BackBtn", "wait 0.1", "tap ReadyBtn", "tap Tab3", "tap s6", "tap StartBtn");

@@ -56,8 +56,9 @@ public static class Lobby
         kingsload.SetActive(false);
         Kit.Set(lm, "kingsload", kingsload);
 
-        // Chapters and stages. locks: 0-6 the stages of a chapter, 7-13 the special stages s2-s8.
-        GameObject[] locks = new GameObject[14];
+        // Chapters and stages. locks: 0-6 the stages of a chapter, 7-12 the special stages s2-s7 (the endless
+        // mode's s8 shows once the ending is seen).
+        GameObject[] locks = new GameObject[13];
         GameObject chapterBox = Box("chapterBox");
         lm.newStagePointers = Kit.Many(2, i => Kit.Obj("NewStagePointer" + i, chapterBox.transform));
         lm.chapterTfs = Kit.Many(4, t =>
@@ -76,7 +77,6 @@ public static class Lobby
             toggled.activate.Add(page);
             return Kit.Wire(tab, toggled, "OnClick").transform;
         });
-        locks[13] = Kit.Obj("Lock", infinite.transform);
         Stages(Box("stageBox"), "Stage", lm, locks);
         Kit.Set(lm, "locks", locks);
 
@@ -153,7 +153,14 @@ public static class Lobby
         Kit.Label("Label", Box("creditBox").transform, "Credits").transform.localPosition = new Vector3(0, -800, 0);
 
         Transform quitBox = Box("quitBox").transform;
-        Kit.Set(lm, "warningBox", Kit.Obj("warningBox", quitBox));
+        GameObject warningBox = Kit.Obj("warningBox", quitBox);
+        Kit.Set(lm, "warningBox", warningBox);
+        UIToggle never = Kit.Add<UIToggle>("NeverShowAgain", warningBox.transform);
+        EventDelegate onChange = new EventDelegate(lm, "OnNeverShowAgain");
+        onChange.parameters[0].obj = never;
+        onChange.parameters[0].field = "value";
+        EventDelegate.Add(never.onChange, onChange);
+        Kit.Wire(never.gameObject, never, "OnClick");
         Kit.Button("QuitYes", quitBox, lm, "QuitYes");
         Kit.Button("QuitNo", quitBox, lm, "Quit");
 

@@ -36,11 +36,11 @@ public static class Prefabs
         return u;
     }
 
-    /// <summary>A block panel with its four knight icons.</summary>
+    /// <summary>A block panel with its four knight icons: csPanel draws icons 0 and 1 for its left side, 2 and 3 for its right.</summary>
     public static GameObject Panel()
     {
         GameObject p = EngineHost.Prefab("Panel");
-        UISprite[] icons = Kit.Many(4, i => Kit.Add<UISprite>("Icon" + i, p.transform));
+        UISprite[] icons = Kit.Many(4, i => Kit.Add<UISprite>((i < 2 ? "Left" : "Right") + (i % 2 + 1), p.transform));
         p.AddComponent<csPanel>().unitIcons = icons;
         return p;
     }

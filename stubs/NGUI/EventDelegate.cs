@@ -1,4 +1,4 @@
-// Stand-in for NGUI's EventDelegate: a target's method, found by name, called with its parameters' objects.
+// Stand-in for NGUI's EventDelegate: a target's method, found by name, called with its parameters' objects (or a field of one).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,7 +9,13 @@ public class EventDelegate
     public class Parameter
     {
         public UnityEngine.Object obj;
+        public string field;
         public Type expectedType;
+
+        internal object Value()
+        {
+            return field == null ? obj : obj.GetType().GetField(field).GetValue(obj);
+        }
     }
 
     readonly MonoBehaviour target;
@@ -26,7 +32,7 @@ public class EventDelegate
 
     public void Execute()
     {
-        method.Invoke(target, Array.ConvertAll(parameters, p => (object)(p != null ? p.obj : null)));
+        method.Invoke(target, Array.ConvertAll(parameters, p => p != null ? p.Value() : null));
     }
 
     public static void Add(List<EventDelegate> list, EventDelegate ev)
