@@ -67,9 +67,8 @@ public class MercTests
     public void AHiredSellswordGetsACardAndAFullRosterShowsMaxAndRefusesAHire()
     {
         Play.StartCompleted();
-        Play.Do("tap SellswordBtn");
-        Play.Find<csSellsword>().HireSellsword(-3);
-        Play.Do("key escape", "tap MercBtn");
+        TapjoyUnity.Tapjoy.SetBalance(180);
+        Play.Do("tap SellswordBtn", "tap GemHire", "key escape", "tap MercBtn");
         Assert.Equal(5, Cards().Length);
         Assert.Equal("ch_-3", Cards()[4].iconSpr.spriteName);
         for (int i = 6; i <= 15; i++)
