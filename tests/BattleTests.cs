@@ -35,30 +35,14 @@ public class BattleTests
             if (Stat.gState != csBattleStat.GAME_STATE.FIGHT)
                 Play.Do("wait 0.1");
             else
-                Tap(right);
+                Play.TouchSide(right);
         }
-    }
-
-    /// <summary>A touch on the front panel's side as `show` tells it, or on the other side: the panels' icons
-    /// are listed top down, the front panel's first (last when the block direction points down).</summary>
-    static void Tap(bool right)
-    {
-        int from = EngineHost.Log.Count;
-        Play.Do("show");
-        var icons = EngineHost.Log.Skip(from).Where(l => l.StartsWith("Left") || l.StartsWith("Right"));
-        bool front = (csData.Inst.IsDownward ? icons.Last() : icons.First()).StartsWith("Right");
-        Play.Do(front == right ? "touch .75 .3" : "touch .25 .3");
     }
 
     /// <summary>An object under the battle's UI root, shown or not.</summary>
     static GameObject UI(string path)
     {
         return GameObject.Find("UI").transform.FindChild(path).gameObject;
-    }
-
-    static string Text(string label)
-    {
-        return UnityEngine.Object.FindObjectsOfType<UILabel>().First(l => l.name == label).text;
     }
 
     static int Save(string key)
@@ -74,7 +58,7 @@ public class BattleTests
         Assert.Equal(csBattleStat.GAME_STATE.FIGHT, Stat.gState);
         Assert.Equal("ch_0", csBattleManager.Inst.panelScs[0].unitIcons.First(i => i.gameObject.activeSelf).spriteName);
         csUnit[] knights = UnityEngine.Object.FindObjectsOfType<csUnit>().Where(u => u.loc < 6).ToArray();
-        Tap(false);
+        Play.TouchSide(false);
         Play.Do("wait 0.1");
         Assert.Contains(knights, k => k.GetStatSc().HP < k.GetStatSc().MaxHP);
         Fight(true, 6);
@@ -84,7 +68,7 @@ public class BattleTests
         Fight(true);
         Play.Do("wait 2");
 
-        Assert.Equal("Victory", Text("victoryLbl"));
+        Assert.Equal("Victory", Play.Text("victoryLbl"));
         Assert.True(UI("ResultBox/NextBtn").activeInHierarchy);
         Assert.Equal(4, Save(csWords.CLEAR_STAGE));
         Assert.Equal(90 + 5 * 6 + 5, Save(csWords.KILL));
@@ -94,24 +78,15 @@ public class BattleTests
         Assert.True(csObjectPool.Inst.skill.pooledObjects.Count > 0);
         Assert.True(Play.Printed("[Analytics] SendEvent 0/2"));
         Assert.True(Play.Printed("[Twitter] Post \"Highest combo! " + Save(csWords.HIGHEST)));
-        // The loot as `show` prints it: "Treasure0: [ring3]", "TreasureLbl0: 2".
         long gold = (int)Stat.gold;
-        int from = EngineHost.Log.Count;
-        Play.Do("show");
-        var shown = EngineHost.Log.Skip(from).Where(l => l.StartsWith("Treasure")).Select(l => l.Split(": ")).ToDictionary(p => p[0], p => p[1]);
-        string[] drops = shown.Keys.Where(k => !k.StartsWith("TreasureLbl")).ToArray();
+        var drops = Play.Drops();
         Assert.NotEmpty(drops);
-        foreach (string t in drops)
+        foreach (var d in drops)
         {
-            string sprite = shown[t].Trim('[', ']');
-            string kind = new string(sprite.TakeWhile(char.IsLetter).ToArray());
-            int q = int.Parse(shown["TreasureLbl" + t.Substring(8)]);
-            if (kind == "gold")
-                gold += q;
-            else if (kind == "misc")
-                loot[csWords.MISC_QUANT + sprite.Substring(4)] += q;
+            if (d.Key == csWords.GOLD)
+                gold += d.Value;
             else
-                loot[kind.ToUpper() + "_QUANT" + (int.Parse(sprite.Substring(4)) + 1)] += q;
+                loot[d.Key] += d.Value;
         }
         Assert.All(loot, p => Assert.Equal(p.Value, Save(p.Key)));
         Assert.Equal(gold, csData.Inst.GetLong(csWords.GOLD));
@@ -124,9 +99,9 @@ public class BattleTests
         Enter(0, 1);
         Play.Do("wait 2");
         foreach (bool right in new[] { true, true, true, false, true })
-            Tap(right);
+            Play.TouchSide(right);
         Play.Do("wait 30");
-        Assert.Equal("Loss", Text("victoryLbl"));
+        Assert.Equal("Loss", Play.Text("victoryLbl"));
         Assert.Equal(3, Save(csWords.HIGHEST));
         Assert.True(UI("ResultBox").activeSelf);
         Assert.False(UI("ResultBox/NextBtn").activeSelf);
@@ -193,7 +168,7 @@ public class BattleTests
     {
         Enter(0, 1, d => Play.Do("tap SoundBtn", "tap BlockDirBtn", "key escape"));
         Play.Do("wait 2");
-        Tap(true);
+        Play.TouchSide(true);
         Assert.Equal(new float[] { -252, -180, -108, -36, 36 }, csBattleManager.Inst.panelScs.Select(p => p.panelTf.localPosition.y));
         Assert.Equal(-252, UI("TappedPanel").transform.localPosition.y);
         Assert.Empty(Play.Errors);
@@ -214,17 +189,17 @@ public class BattleTests
         long gold = csData.Inst.Gold;
         Play.Do("tap Item(Clone) 1", "tap SellBtn");
         Assert.Equal(("Fire Rune", "200 gold", gold - 200, 1, "49"),
-            (Text("explainLabel").Split('\r')[0], Text("sellLabel"), csData.Inst.Gold, Save(csWords.MISC_QUANT + 0), cards[0].QuantLbl.text));
+            (Play.Text("explainLabel").Split('\r')[0], Play.Text("sellLabel"), csData.Inst.Gold, Save(csWords.MISC_QUANT + 0), cards[0].QuantLbl.text));
         csData.Inst.Gold = 100;
         Play.Do("tap SellBtn");
-        Assert.Equal(("Not enough gold", 1), (Text("infoLbl"), Save(csWords.MISC_QUANT + 0)));
+        Assert.Equal(("Not enough gold", 1), (Play.Text("infoLbl"), Save(csWords.MISC_QUANT + 0)));
         csData.Inst.Gold = 100000;
         Play.Do("tap Item(Clone) 4");
         for (int i = 0; i < 11; i++)
             Play.Do("tap SellBtn");
-        Assert.Equal(("Out of stock", 10), (Text("infoLbl"), Save(csWords.POTI_QUANT + cards[3].GetID())));
+        Assert.Equal(("Out of stock", 10), (Play.Text("infoLbl"), Save(csWords.POTI_QUANT + cards[3].GetID())));
         Play.Do("tap Item(Clone) 7", "tap SellBtn");
-        Assert.Equal(("100 gem", "Not enough gems", 5), (Text("sellLabel"), Text("infoLbl"), Save(csWords.MISC_QUANT + 18)));
+        Assert.Equal(("100 gem", "Not enough gems", 5), (Play.Text("sellLabel"), Play.Text("infoLbl"), Save(csWords.MISC_QUANT + 18)));
         TapjoyUnity.Tapjoy.SetBalance(100);
         Play.Do("tap SellBtn", "tap CloseBtn");
         Assert.Equal((30, 0, false), (Save(csWords.MISC_QUANT + 18), csData.Inst.Gem, UI("ShopBox").activeSelf));

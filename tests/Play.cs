@@ -59,4 +59,41 @@ public static class Play
     {
         return EngineHost.Log.Any(l => l.Contains(text));
     }
+
+    public static string Text(string label)
+    {
+        return UnityEngine.Object.FindObjectsOfType<UILabel>().First(l => l.name == label).text;
+    }
+
+    /// <summary>The lines `show` prints: what the screen shows, from the top down.</summary>
+    public static List<string> Show()
+    {
+        int from = EngineHost.Log.Count;
+        Do("show");
+        return EngineHost.Log.Skip(from).ToList();
+    }
+
+    /// <summary>A touch on the front panel's side as `show` tells it, or on the other side: the panels' icons
+    /// are listed top down, the front panel's first (last when the block direction points down).</summary>
+    public static void TouchSide(bool front)
+    {
+        var icons = Show().Where(l => l.StartsWith("Left") || l.StartsWith("Right"));
+        bool right = (csData.Inst.IsDownward ? icons.Last() : icons.First()).StartsWith("Right");
+        Do(right == front ? "touch .75 .3" : "touch .25 .3");
+    }
+
+    /// <summary>The loot the result box shows, as `show` prints it ("Treasure0: [ring3]", "TreasureLbl0: 2"):
+    /// save keys and quantities, GOLD for gold.</summary>
+    public static List<KeyValuePair<string, int>> Drops()
+    {
+        var shown = Show().Where(l => l.StartsWith("Treasure")).Select(l => l.Split(": ")).ToDictionary(p => p[0], p => p[1]);
+        return shown.Keys.Where(k => !k.StartsWith("TreasureLbl")).Select(t =>
+        {
+            string sprite = shown[t].Trim('[', ']');
+            string kind = new string(sprite.TakeWhile(char.IsLetter).ToArray());
+            string key = kind == "gold" ? csWords.GOLD : kind == "misc" ? csWords.MISC_QUANT + sprite.Substring(4)
+                : kind.ToUpper() + "_QUANT" + (int.Parse(sprite.Substring(4)) + 1);
+            return new KeyValuePair<string, int>(key, int.Parse(shown["TreasureLbl" + t.Substring(8)]));
+        }).ToList();
+    }
 }

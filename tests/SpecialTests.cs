@@ -45,7 +45,7 @@ public class SpecialTests
             if (Stat.gState != csBattleStat.GAME_STATE.FIGHT)
                 Play.Do("wait 0.1");
             else
-                Play.Do(csSpecial.Inst.panelScs[0].blockLoc == csPanel.BLOCKLOC.RIGHT ? "touch .75 .3" : "touch .25 .3");
+                Play.TouchSide(true);
         }
     }
 
@@ -63,24 +63,6 @@ public class SpecialTests
     static int Scenes(string name)
     {
         return EngineHost.Log.Count(l => l == "[scene] " + name);
-    }
-
-    static string Text(string label)
-    {
-        return UnityEngine.Object.FindObjectsOfType<UILabel>().First(l => l.name == label).text;
-    }
-
-    /// <summary>The drops the result box shows, as save keys and quantities (GOLD for gold).</summary>
-    static List<KeyValuePair<string, int>> Drops()
-    {
-        return UnityEngine.Object.FindObjectsOfType<UISprite>().Where(t => t.name.StartsWith("Treasure") && !string.IsNullOrEmpty(t.spriteName)).Select(t =>
-        {
-            string kind = new string(t.spriteName.TakeWhile(char.IsLetter).ToArray());
-            int q = int.Parse(Text("TreasureLbl" + t.name.Substring(8)));
-            string key = kind == "gold" ? csWords.GOLD : kind == "misc" ? csWords.MISC_QUANT + t.spriteName.Substring(4)
-                : kind.ToUpper() + "_QUANT" + (int.Parse(t.spriteName.Substring(4)) + 1);
-            return new KeyValuePair<string, int>(key, q);
-        }).ToList();
     }
 
     /// <summary>Each shown drop is added to what the save held before (gold also the stage's gold).</summary>
@@ -112,8 +94,8 @@ public class SpecialTests
         Assert.Equal((csBattleStat.GAME_STATE.FIGHT, csGrid.Inst.GridVecs[8].x, 1500), (Stat.gState, Boss.transform.position.x, Boss.GetStatSc().MaxHP));
         var before = Snapshot();
         Win();
-        Assert.Equal(("Victory", 500, 1), (Text("victoryLbl"), (int)Stat.gold, Save(csWords.SPECIAL_CLEAR)));
-        AssertSaved(Drops(), before);
+        Assert.Equal(("Victory", 500, 1), (Play.Text("victoryLbl"), (int)Stat.gold, Save(csWords.SPECIAL_CLEAR)));
+        AssertSaved(Play.Drops(), before);
         Play.Do("tap BackBtn", "wait 0.1");
         Assert.Equal(("setting", 0), (Application.loadedLevelName, csData.Inst.Special));
         Assert.Empty(Play.Errors);
@@ -124,9 +106,9 @@ public class SpecialTests
     {
         Enter(d => d.Set(csWords.SPECIAL_CLEAR, 6), "tap ReadyBtn", "tap Tab3", "tap s7", "tap StartBtn");
         Play.Do("wait 30");
-        Assert.Equal(("Loss", 6, 4), (Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH)));
+        Assert.Equal(("Loss", 6, 4), (Play.Text("victoryLbl"), Save(csWords.SPECIAL_CLEAR), Save(csWords.DEATH)));
         Assert.True(GameObject.Find("ResultBox").activeSelf);
-        Assert.Empty(Drops());
+        Assert.Empty(Play.Drops());
         Play.Do("tap ReplayBtn", "wait 0.2");
         Assert.Equal(("special", 7, 26000), (Application.loadedLevelName, csData.Inst.Special, Boss.GetStatSc().HP));
         Play.Do("tap QuitBtn", "wait 0.1", "tap BackBtn", "wait 0.1");
@@ -163,7 +145,7 @@ public class SpecialTests
         }
         while (Stat.gState != csBattleStat.GAME_STATE.OVER);
         Play.Do("wait 1");
-        Assert.Equal("Victory", Text("victoryLbl"));
+        Assert.Equal("Victory", Play.Text("victoryLbl"));
         return phases;
     }
 
@@ -216,9 +198,9 @@ public class SpecialTests
         Play.Do("wait 2.5");
         Assert.Equal(Enumerable.Range(18, 6).Select(m => 1000 + m + "_ani"), Clips(6));
         Assert.Equal(Enumerable.Range(18, 6).Select(m => 40 + 30 * m), csGrid.Inst.GridUnits.Skip(6).Select(u => u.GetStatSc().MaxHP));
-        Assert.Equal("4", Text("WaveLbl"));
+        Assert.Equal("4", Play.Text("WaveLbl"));
         Play.Do("wait 60");
-        Assert.Equal(("Loss", 3), (Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
+        Assert.Equal(("Loss", 3), (Play.Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
         Play.Do("tap BackBtn", "wait 0.1", "tap StatisticBtn");
         Assert.EndsWith("4", GameObject.Find("stat0").GetComponent<UILabel>().text);
         Assert.Empty(Play.Errors);
@@ -243,7 +225,7 @@ public class SpecialTests
         Assert.Null(GameObject.Find("KingsLoad"));
         Play.Do("tap KingBtn", "tap KingConfirmBtn");
         Assert.Equal((false, csLobbyManager.UISTATE.MERC_VIEW, -1, 1), (merc.KingBox.activeSelf, csLobbyManager.Inst.uiState, Save(csWords.CLASS + 1), Save(csWords.IS_THERE_KING)));
-        Assert.Equal((csInfo.Inst.GetClassName(-1), 1), (Text("classLbl"), UnityEngine.Object.FindObjectsOfType<csMercTemplate>().Count(c => c.GetClass() == -1)));
+        Assert.Equal((csInfo.Inst.GetClassName(-1), 1), (Play.Text("classLbl"), UnityEngine.Object.FindObjectsOfType<csMercTemplate>().Count(c => c.GetClass() == -1)));
         Assert.NotNull(GameObject.Find("KingsLoad"));
         Play.Do("tap KingBtn");
         Assert.False(merc.KingBox.activeSelf);
@@ -258,8 +240,8 @@ public class SpecialTests
         Fight(() => csSpecial.Inst.VicNum == 2);
         var before = Snapshot();
         Play.Do("wait 60");
-        Assert.Equal(("Loss", 2), (Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
-        AssertSaved(Drops(), before);
+        Assert.Equal(("Loss", 2), (Play.Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
+        AssertSaved(Play.Drops(), before);
         Assert.Empty(Play.Errors);
     }
 
