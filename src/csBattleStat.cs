@@ -245,6 +245,7 @@ public class csBattleStat : MonoBehaviour {
         csData.Inst.DiscoverMedal();
 
         csData.Inst.Gold += (int)gold;
+        csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
         resultGDLabel.text = gold.ToString("0") + csInfo.Inst.GetGoldLetter();
         long goldAfter = csData.Inst.Gold - goldBefore; 
         if (csBattleManager.Inst)

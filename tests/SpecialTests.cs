@@ -194,6 +194,7 @@ public class SpecialTests
     {
         Enter(d => { Strong(d, 300, 3000); d.Set(csWords.ENDING, 1); d.Set(csWords.INFINITE_WAVE, 2); }, "tap s8", "tap StartBtn");
         Assert.Equal(("special", 0), (Application.loadedLevelName, Scenes("specialevent")));
+        long gold = csData.Inst.GetLong(csWords.GOLD);
         Fight(() => csSpecial.Inst.VicNum == 3);
         Play.Do("wait 2.5");
         Assert.Equal(Enumerable.Range(18, 6).Select(m => 1000 + m + "_ani"), Clips(6));
@@ -201,6 +202,7 @@ public class SpecialTests
         Assert.Equal("4", Play.Text("WaveLbl"));
         Play.Do("wait 60");
         Assert.Equal(("Loss", 3), (Play.Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
+        Assert.Equal(gold + (int)Stat.gold, csData.Inst.GetLong(csWords.GOLD));
         Play.Do("tap BackBtn", "wait 0.1", "tap StatisticBtn");
         Assert.EndsWith("4", GameObject.Find("stat0").GetComponent<UILabel>().text);
         Assert.Empty(Play.Errors);
