@@ -63,8 +63,7 @@ public class BattleTests
         Assert.Contains(knights, k => k.GetStatSc().HP < k.GetStatSc().MaxHP);
         Fight(true, 6);
         Assert.True(csGrid.Inst.GridUnits[10].IsBoss);
-        var loot = new[] { csWords.RING_QUANT, csWords.NECK_QUANT, csWords.POTI_QUANT }.SelectMany(k => Enumerable.Range(1, 36).Select(i => k + i))
-            .Concat(Enumerable.Range(0, 19).Select(i => csWords.MISC_QUANT + i)).ToDictionary(k => k, Save);
+        var before = Play.Loot();
         Fight(true);
         Play.Do("wait 2");
 
@@ -78,18 +77,7 @@ public class BattleTests
         Assert.True(csObjectPool.Inst.skill.pooledObjects.Count > 0);
         Assert.True(Play.Printed("[Analytics] SendEvent 0/2"));
         Assert.True(Play.Printed("[Twitter] Post \"Highest combo! " + Save(csWords.HIGHEST)));
-        long gold = (int)Stat.gold;
-        var drops = Play.Drops();
-        Assert.NotEmpty(drops);
-        foreach (var d in drops)
-        {
-            if (d.Key == csWords.GOLD)
-                gold += d.Value;
-            else
-                loot[d.Key] += d.Value;
-        }
-        Assert.All(loot, p => Assert.Equal(p.Value, Save(p.Key)));
-        Assert.Equal(gold, csData.Inst.GetLong(csWords.GOLD));
+        Play.AssertLootSaved(before);
         Assert.Empty(Play.Errors);
     }
 

@@ -96,4 +96,27 @@ public static class Play
             return new KeyValuePair<string, int>(key, int.Parse(shown["TreasureLbl" + t.Substring(8)]));
         }).ToList();
     }
+
+    /// <summary>The save's ring, necklace, potion and misc counts and its gold.</summary>
+    public static Dictionary<string, long> Loot()
+    {
+        var keys = new[] { csWords.RING_QUANT, csWords.NECK_QUANT, csWords.POTI_QUANT }.SelectMany(k => Enumerable.Range(1, 36).Select(i => k + i))
+            .Concat(Enumerable.Range(0, 19).Select(i => csWords.MISC_QUANT + i));
+        var d = keys.ToDictionary(k => k, k => (long)csData.Inst.GetInt(k));
+        d[csWords.GOLD] = csData.Inst.GetLong(csWords.GOLD);
+        return d;
+    }
+
+    /// <summary>The result box shows loot, and the save holds what it held before plus each shown drop
+    /// (gold also the stage's gold), nothing else changed.</summary>
+    public static void AssertLootSaved(Dictionary<string, long> before)
+    {
+        var drops = Drops();
+        Assert.NotEmpty(drops);
+        var expected = new Dictionary<string, long>(before);
+        foreach (var d in drops)
+            expected[d.Key] += d.Value;
+        expected[csWords.GOLD] += (int)csBattleStat.Inst.gold;
+        Assert.Equal(expected, Loot());
+    }
 }

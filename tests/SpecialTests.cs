@@ -65,24 +65,6 @@ public class SpecialTests
         return EngineHost.Log.Count(l => l == "[scene] " + name);
     }
 
-    /// <summary>Each shown drop is added to what the save held before (gold also the stage's gold).</summary>
-    static void AssertSaved(List<KeyValuePair<string, int>> drops, Dictionary<string, long> before)
-    {
-        Assert.NotEmpty(drops);
-        foreach (var g in drops.GroupBy(p => p.Key))
-            Assert.Equal(before[g.Key] + g.Sum(p => p.Value) + (g.Key == csWords.GOLD ? (int)Stat.gold : 0),
-                g.Key == csWords.GOLD ? csData.Inst.GetLong(csWords.GOLD) : Save(g.Key));
-    }
-
-    static Dictionary<string, long> Snapshot()
-    {
-        var keys = new[] { csWords.RING_QUANT, csWords.NECK_QUANT, csWords.POTI_QUANT }.SelectMany(k => Enumerable.Range(1, 36).Select(i => k + i))
-            .Concat(Enumerable.Range(0, 19).Select(i => csWords.MISC_QUANT + i));
-        var d = keys.ToDictionary(k => k, k => (long)Save(k));
-        d[csWords.GOLD] = csData.Inst.GetLong(csWords.GOLD);
-        return d;
-    }
-
     [Fact]
     public void ASpecialBossWalksInAndFallsToTapsForTheStagesLoot()
     {
@@ -92,10 +74,10 @@ public class SpecialTests
         Assert.True(Boss.transform.position.x > csGrid.Inst.GridVecs[8].x);
         Play.Do("wait 2");
         Assert.Equal((csBattleStat.GAME_STATE.FIGHT, csGrid.Inst.GridVecs[8].x, 1500), (Stat.gState, Boss.transform.position.x, Boss.GetStatSc().MaxHP));
-        var before = Snapshot();
+        var before = Play.Loot();
         Win();
         Assert.Equal(("Victory", 500, 1), (Play.Text("victoryLbl"), (int)Stat.gold, Save(csWords.SPECIAL_CLEAR)));
-        AssertSaved(Play.Drops(), before);
+        Play.AssertLootSaved(before);
         Play.Do("tap BackBtn", "wait 0.1");
         Assert.Equal(("setting", 0), (Application.loadedLevelName, csData.Inst.Special));
         Assert.Empty(Play.Errors);
@@ -240,10 +222,10 @@ public class SpecialTests
         Assert.Equal(("special", 9), (Application.loadedLevelName, csData.Inst.Special));
         Assert.Equal(new[] { "-", "-", "-", "-", "-1_ani", "-" }, Clips(0));
         Fight(() => csSpecial.Inst.VicNum == 2);
-        var before = Snapshot();
+        var before = Play.Loot();
         Play.Do("wait 60");
         Assert.Equal(("Loss", 2), (Play.Text("victoryLbl"), Save(csWords.INFINITE_WAVE)));
-        AssertSaved(Play.Drops(), before);
+        Play.AssertLootSaved(before);
         Assert.Empty(Play.Errors);
     }
 
