@@ -324,12 +324,13 @@ public class csBattleStat : MonoBehaviour {
     public int GetTarget(int pORe)
     {
         int subtract = 0;
+        int drawn;
         if (pORe == 0)
         {
             while (true)
             {
-                trgtUnit = drawHolder[
-                    UnityEngine.Random.Range(0, drawHolder.Length - subtract)];
+                drawn = UnityEngine.Random.Range(0, drawHolder.Length - subtract);
+                trgtUnit = drawHolder[drawn];
                 if (csGrid.Inst.GridUnits[(trgtUnit + 6)])
                 {
                     return trgtUnit + 6;
@@ -356,8 +357,8 @@ public class csBattleStat : MonoBehaviour {
                     {
                         subtract++;
                         int cash = drawHolder[drawHolder.Length - subtract];
-                        drawHolder[drawHolder.Length - subtract] = drawHolder[trgtUnit];
-                        drawHolder[trgtUnit] = cash;
+                        drawHolder[drawHolder.Length - subtract] = drawHolder[drawn];
+                        drawHolder[drawn] = cash;
                     }
                 }
             }
@@ -366,8 +367,8 @@ public class csBattleStat : MonoBehaviour {
         {
             while (true)
             {
-                trgtUnit = drawHolder[
-                    UnityEngine.Random.Range(0, drawHolder.Length - subtract)];
+                drawn = UnityEngine.Random.Range(0, drawHolder.Length - subtract);
+                trgtUnit = drawHolder[drawn];
                 if (csGrid.Inst.GridUnits[(trgtUnit)])
                 {
                     return trgtUnit;
@@ -393,8 +394,8 @@ public class csBattleStat : MonoBehaviour {
                     {
                         subtract++;
                         int cash = drawHolder[drawHolder.Length - subtract];
-                        drawHolder[drawHolder.Length - subtract] = drawHolder[trgtUnit];
-                        drawHolder[trgtUnit] = cash;
+                        drawHolder[drawHolder.Length - subtract] = drawHolder[drawn];
+                        drawHolder[drawn] = cash;
                     }
                 }
             }

@@ -152,6 +152,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void ABlowsTargetIsDrawnEvenlyAmongTheLiveUnitsOfTheOtherSide()
+    {
+        Enter(0, 1);
+        Play.Do("wait 2");
+        csUnit[] grid = csGrid.Inst.GridUnits;
+        csUnit[] units = grid.Where(u => u).ToArray();
+        // 0: a knight's blow, among the enemies (slots 6-11); 1: an enemy's, among the knights (0-5).
+        foreach (int side in new[] { 0, 1 })
+        {
+            int first = side == 0 ? 6 : 0;
+            Array.Clear(grid, 0, grid.Length);
+            grid[first] = units[0];
+            grid[first + 4] = units[1];
+            int hits = Enumerable.Range(0, 1000).Count(i => Stat.GetTarget(side) == first);
+            Assert.InRange(hits, 440, 560);
+        }
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
     public void TheDownwardLayoutPlacesThePanelsFromTheBottom()
     {
         Enter(0, 1, d => Play.Do("tap SoundBtn", "tap BlockDirBtn", "key escape"));
@@ -175,12 +195,13 @@ public class BattleTests
         Assert.Equal(new[] { "MISC0", "MISC1", "MISC2", "POTI", "POTI", "POTI", "MISC18" },
             cards.Select(c => c.prefix + (c.prefix == csItemTemplate.PREFIX.POTI ? "" : c.GetID().ToString())));
         long gold = csData.Inst.Gold;
+        int runes = Save(csWords.MISC_QUANT + 0) + 1;
         Play.Do("tap Item(Clone) 1", "tap SellBtn");
-        Assert.Equal(("Fire Rune", "200 gold", gold - 200, 1, "49"),
+        Assert.Equal(("Fire Rune", "200 gold", gold - 200, runes, "49"),
             (Play.Text("explainLabel").Split('\r')[0], Play.Text("sellLabel"), csData.Inst.Gold, Save(csWords.MISC_QUANT + 0), cards[0].QuantLbl.text));
         csData.Inst.Gold = 100;
         Play.Do("tap SellBtn");
-        Assert.Equal(("Not enough gold", 1), (Play.Text("infoLbl"), Save(csWords.MISC_QUANT + 0)));
+        Assert.Equal(("Not enough gold", runes), (Play.Text("infoLbl"), Save(csWords.MISC_QUANT + 0)));
         csData.Inst.Gold = 100000;
         Play.Do("tap Item(Clone) 4");
         for (int i = 0; i < 11; i++)
