@@ -47,6 +47,8 @@ public class csMusic : MonoBehaviour
                 PlaySound();
             else if (csSpecial.Inst)
                 PlaySound();
+            if (csBattleManager.Inst || csSpecial.Inst)
+                yield break;
             yield return null;
         }
     }

@@ -172,6 +172,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheMusicPlaysEachClipOnceFromTheBattlesStart()
+    {
+        Enter(0, 1);
+        int Playing(GameObject player)
+        {
+            return UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(a => a.gameObject == player && a.isPlaying);
+        }
+        Assert.Equal(1, Playing(GameObject.Find("Music")));
+        // A player with more channels than clips leaves the spare channels silent.
+        GameObject player = Kit.Obj("Music2", null, false);
+        csMusic music = player.AddComponent<csMusic>();
+        Kit.Set(music, "channelCount", 3);
+        Kit.Set(music, "clips", new[] { AudioClip.Create("clip", 22050, 1, 44100, false) });
+        player.SetActive(true);
+        Play.Do("wait 1");
+        Assert.Equal(1, Playing(player));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
     public void TheDownwardLayoutPlacesThePanelsFromTheBottom()
     {
         Enter(0, 1, d => Play.Do("tap SoundBtn", "tap BlockDirBtn", "key escape"));
