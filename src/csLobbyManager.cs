@@ -10,7 +10,7 @@ public class csLobbyManager : MonoBehaviour
 #region 로비 UI 상태. uiState
     /// <summary>
     /// Panel states used by the back-key switch in Update. Values are only compared, so reordering
-    /// them changes nothing here. STAGE and DUNGEON have no back-key case.
+    /// them changes nothing here.
     /// </summary>
     public enum UISTATE
     {
@@ -430,6 +430,23 @@ public class csLobbyManager : MonoBehaviour
                     BackSound();
                 }
                 break;
+            case UISTATE.DUNGEON:
+                if (Input.GetKeyDown("escape") || quit)
+                {
+                    quit = false;
+                    DungeonChapterBtn();
+                    BackSound();
+                }
+                break;
+            case UISTATE.DUNGEONSTAGE:
+                if (Input.GetKeyDown("escape") || quit)
+                {
+                    quit = false;
+                    dungeonStageBox.gameObject.SetActive(false);
+                    uiState = UISTATE.DUNGEON;
+                    BackSound();
+                }
+                break;
             case UISTATE.DEPLOY:
                 if (Input.GetKeyDown("escape") || quit)
                 {
@@ -800,20 +817,16 @@ public class csLobbyManager : MonoBehaviour
             newTf.localPosition = Vector3.zero;
         }
     }
-    /// <summary>
-    /// Shares the CHAPTER state with the normal chapter box, but the back key in that state calls
-    /// ChapterBtn, which closes chapterBox, not this box.
-    /// </summary>
     public void DungeonChapterBtn()
     {
-        if (uiState == UISTATE.CHAPTER)
+        if (uiState == UISTATE.DUNGEON)
         {
             uiState = UISTATE.LOBBY;
             dungeonChapterBox.SetActive(false);
         }
         else
         {
-            uiState = UISTATE.CHAPTER;
+            uiState = UISTATE.DUNGEON;
             dungeonChapterBox.SetActive(true);
             Transform newTf = newStagePointers[1].transform;
             int dungeonClear = csData.Inst.GetInt(csWords.DUNGEON_CLEAR_STAGE);

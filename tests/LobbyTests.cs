@@ -283,6 +283,11 @@ public class LobbyTests
         Assert.True(csData.Inst.IsDungeon);
         Assert.Equal(2, csData.Inst.Chapter);
         Assert.Equal(new[] { false, false, false, true, true, true, true }, Locks(GameObject.Find("dungeonStageBox"), "DungeonStage"));
+        // The back key, then the on-screen one, close the stages and then the dungeon.
+        Play.Do("key escape");
+        Assert.Equal((false, true), (GameObject.Find("dungeonStageBox") != null, GameObject.Find("dungeonChapterBox") != null));
+        Play.Do("tap Quit");
+        Assert.Equal((null, csLobbyManager.UISTATE.LOBBY), (GameObject.Find("dungeonChapterBox"), lobby.uiState));
         Assert.Empty(Play.Errors);
     }
 }
