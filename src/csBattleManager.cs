@@ -605,6 +605,7 @@ public class csBattleManager : MonoBehaviour {
 
     public void ReplayBtn()
     {
+        Time.timeScale = 1.0f;
         GC.Collect();
         Resources.UnloadUnusedAssets();
         Application.LoadLevel(Application.loadedLevel);

@@ -121,6 +121,7 @@ public class csMercTemplate : MonoBehaviour
 
         if (trFromData == String.Empty)
         {
+            personalTraits = null;
             factors = SetMultiplyFactor();
             return; //지금 아무 특성이 없는 상태
         }

@@ -1592,11 +1592,12 @@ public class csSpecial : MonoBehaviour
         pauseBox.SetActive(false);
     }
     /// <summary>
-    /// Reloads the current scene. Loot lists, wave counters and the pause state all start over,
-    /// since the component is recreated.
+    /// Restores normal time, since pausing left timeScale near zero, and reloads the current scene.
+    /// Loot lists and wave counters start over, since the component is recreated.
     /// </summary>
     public void ReplayBtn()
     {
+        Time.timeScale = 1;
         System.GC.Collect();
         Resources.UnloadUnusedAssets();
         Application.LoadLevel(Application.loadedLevel);

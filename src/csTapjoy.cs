@@ -30,10 +30,10 @@ public class csTapjoy : MonoBehaviour
     }
     
     /// <summary>
-    /// Handlers are attached once, in Start. OnDisable must remove the same set, or the static SDK
+    /// Handlers are attached on each enable. OnDisable must remove the same set, or the static SDK
     /// events keep calling into this object.
     /// </summary>
-    void Start()
+    void OnEnable()
     {
         TapjoyUnity.Tapjoy.OnConnectSuccess += HandleOnConnectSuccess;
         TapjoyUnity.Tapjoy.OnConnectFailure += HandleOnConnectFailure;
