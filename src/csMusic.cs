@@ -43,12 +43,11 @@ public class csMusic : MonoBehaviour
     {
         while (true)
         {
-            if (csBattleManager.Inst)
-                PlaySound();
-            else if (csSpecial.Inst)
-                PlaySound();
             if (csBattleManager.Inst || csSpecial.Inst)
+            {
+                PlaySound();
                 yield break;
+            }
             yield return null;
         }
     }
