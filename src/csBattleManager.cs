@@ -324,11 +324,11 @@ public class csBattleManager : MonoBehaviour {
                     }
                     if (vp.x < 0.5f)
                     {
-                        ExcuteBlock(csPanel.BLOCKLOC.LEFT);
+                        ExecuteBlock(csPanel.BLOCKLOC.LEFT);
                     }
                     else
                     {
-                        ExcuteBlock(csPanel.BLOCKLOC.RIGHT);
+                        ExecuteBlock(csPanel.BLOCKLOC.RIGHT);
                     }
                 }
             }
@@ -434,7 +434,7 @@ public class csBattleManager : MonoBehaviour {
         csp = newPanel.GetComponent<csPanel>();
     }
 
-    void ExcuteBlock(csPanel.BLOCKLOC blockLoc)
+    void ExecuteBlock(csPanel.BLOCKLOC blockLoc)
     {
         csBattleStat.Inst.Turn++;
         csPanel csp = panelScs[0];
@@ -455,14 +455,14 @@ public class csBattleManager : MonoBehaviour {
             if (dummy >= 1.0f)
             {
                 skAtkSc.StartCoroutine("SkillAttack");
-                csGaugeManager.Inst.SkillGuageInit();
+                csGaugeManager.Inst.SkillGaugeInit();
             }
             StartCoroutine("PlayerAttack", csp);
         }
         else
         {
             csSoundManager.Inst.PlaySound(1);
-            csGaugeManager.Inst.SkillGuageInit();
+            csGaugeManager.Inst.SkillGaugeInit();
             csGaugeManager.Inst.CalculateHighest(); 
             if (tappedPanel.color != Color.red)
             {

@@ -299,7 +299,7 @@ public class csBattleStat : MonoBehaviour {
             {
                 wv = csSpecial.Inst.VicNum;
                 csData.Inst.Set(csWords.INFINITE_WAVE, wv);
-                csGooglePlay.Inst.SummitScores("YOUR_LEADERBOARD_ID", wv + 1);
+                csGooglePlay.Inst.SubmitScores("YOUR_LEADERBOARD_ID", wv + 1);
             }
         }
 

@@ -14,7 +14,7 @@ public class csGajja : MonoBehaviour
 	/// <summary>
 	/// Runs once; it unsubscribes itself before reading the package info.
 	/// </summary>
-	void OnPackageInfoLoaded(PackageAppInfo PacakgeInfo)
+	void OnPackageInfoLoaded(PackageAppInfo packageInfo)
 	{
 		AndroidAppInfoLoader.ActionPacakgeInfoLoaded -= OnPackageInfoLoaded;
 		string str = SA_Singleton<AndroidAppInfoLoader>.Instance.PacakgeInfo.versionCode;

@@ -66,7 +66,7 @@ public class csGaugeManager : MonoBehaviour
 	}
 
 	//스킬이 발동된 후 업데이트
-	public void SkillGuageInit()
+	public void SkillGaugeInit()
 	{
 		skillTime = 0f;
 		skillGauge.fillAmount = skillTime;
@@ -91,7 +91,7 @@ public class csGaugeManager : MonoBehaviour
 		// call.
 		if (casheHighest > preHighest)
 		{
-			csGooglePlay.Inst.SummitScores("YOUR_LEADERBOARD_ID", casheHighest);
+			csGooglePlay.Inst.SubmitScores("YOUR_LEADERBOARD_ID", casheHighest);
 
 			csData.Inst.Set(csWords.HIGHEST, casheHighest);
 
@@ -125,7 +125,7 @@ public class csGaugeManager : MonoBehaviour
 		// limits it to one enemy attack per 0.25 s.
 		if (limitTime <= 0)
 		{
-			SkillGuageInit();
+			SkillGaugeInit();
 			CalculateHighest();
 			EnemyAttack();
 		}

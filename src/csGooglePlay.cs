@@ -41,13 +41,13 @@ public class csGooglePlay : MonoBehaviour
 	/// <summary>
 	/// Fails without notice when not connected; an error dialog appears only in debug builds.
 	/// </summary>
-	public void SummitScores(string str, int score)
+	public void SubmitScores(string leaderboardId, int score)
 	{
 		try
 		{
 			if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
 			{
-				SA_Singleton<GooglePlayManager>.Instance.SubmitScoreById(str, score);
+				SA_Singleton<GooglePlayManager>.Instance.SubmitScoreById(leaderboardId, score);
 			}
 		}
 		catch (System.Exception e)
@@ -59,7 +59,7 @@ public class csGooglePlay : MonoBehaviour
 		}
 	}
 
-	public void UnlockAchievement(string str)
+	public void UnlockAchievement(string achievementId)
 	{
 		try
 		{
@@ -67,9 +67,9 @@ public class csGooglePlay : MonoBehaviour
 			// hidden ones are not sent again.
 			if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED
 				&&
-				SA_Singleton<GooglePlayManager>.Instance.GetAchievement(str).State == GPAchievementState.STATE_REVEALED)
+				SA_Singleton<GooglePlayManager>.Instance.GetAchievement(achievementId).State == GPAchievementState.STATE_REVEALED)
 			{
-				SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById(str);
+				SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById(achievementId);
 			}
 		}
 		catch (System.Exception e)
@@ -133,7 +133,7 @@ public class csGooglePlay : MonoBehaviour
 		{
 			SA_Singleton<GooglePlayManager>.Instance.LoadAchievements();
 			// Sends the saved best combo again on every successful connection.
-			SummitScores("YOUR_LEADERBOARD_ID", csData.Inst.GetInt(csWords.HIGHEST));
+			SubmitScores("YOUR_LEADERBOARD_ID", csData.Inst.GetInt(csWords.HIGHEST));
 			// The one-time backfill of unlocks runs only on the first successful connection; it
 			// needs csUpdate on the same object.
 			if (csData.Inst.GetInt("GOOGLEPLAY") == 0)

@@ -108,14 +108,14 @@ public class csPay : MonoBehaviour
         {
             //now we can retrieve our inventory
             SA_Singleton<AndroidInAppPurchaseManager>.Instance.RetrieveProducDetails();
-            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetriveProductsFinised;
+            AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
         }
     }
 
     //billing connect 완료
-    void OnRetriveProductsFinised(BillingResult result)
+    void OnRetrieveProductsFinished(BillingResult result)
     {
-        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetriveProductsFinised;
+        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
 
         if (result.isSuccess)
         {

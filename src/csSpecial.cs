@@ -526,9 +526,9 @@ public class csSpecial : MonoBehaviour
                 if (touchO.y > 0.7F)
                     return;
                 if (touchO.x < 0.5F)
-                    ExcuteBlock(csPanel.BLOCKLOC.LEFT);
+                    ExecuteBlock(csPanel.BLOCKLOC.LEFT);
                 else
-                    ExcuteBlock(csPanel.BLOCKLOC.RIGHT);
+                    ExecuteBlock(csPanel.BLOCKLOC.RIGHT);
             }
         }
     }
@@ -1370,7 +1370,7 @@ public class csSpecial : MonoBehaviour
     /// counterattack. Either way the front panel is retired, the queue shifts up one slot and a
     /// fresh panel is appended at the back, so panelScs stays full.
     /// </summary>
-    void ExcuteBlock(csPanel.BLOCKLOC blockLoc)
+    void ExecuteBlock(csPanel.BLOCKLOC blockLoc)
     {
         csBattleStat.Inst.Turn++;
 
@@ -1400,7 +1400,7 @@ public class csSpecial : MonoBehaviour
             if (f >= 1F)
             {
                 skAtkSc.StartCoroutine("SkillAttack");
-                csGaugeManager.Inst.SkillGuageInit();
+                csGaugeManager.Inst.SkillGaugeInit();
             }
             // The panel is passed to the coroutine before it is deactivated below; PlayerAttack
             // reads its playerScs a frame later, so those units must stay set while the panel
@@ -1410,7 +1410,7 @@ public class csSpecial : MonoBehaviour
         else
         {
             csSoundManager.Inst.PlaySound(1, false, 1);
-            csGaugeManager.Inst.SkillGuageInit();
+            csGaugeManager.Inst.SkillGaugeInit();
             csGaugeManager.Inst.CalculateHighest();
 
             if (tappedPanel.color != Color.red)
