@@ -15,7 +15,7 @@ public class csBattleManager : MonoBehaviour {
         new Vector2(0, -180),
         new Vector2(0, -252),
     };
-    readonly Vector2[] panelVecs2 = new Vector2[]
+    readonly Vector2[] downwardPanelVecs = new Vector2[]
     {
         new Vector2(0, -252),
         new Vector2(0, -180),
@@ -428,7 +428,7 @@ public class csBattleManager : MonoBehaviour {
         Transform newPanel = csObjectPool.Inst.GetObj(0);
         newPanel.parent = csPanelHolder.Inst.GetPanelHolderTf();
         newPanel.localPosition = csData.Inst.IsDownward ?
-            panelVecs2[i] : panelVecs[i];
+            downwardPanelVecs[i] : panelVecs[i];
         newPanel.localScale = Vector3.one;
         newPanel.gameObject.SetActive(true);
         csp = newPanel.GetComponent<csPanel>();
@@ -450,9 +450,9 @@ public class csBattleManager : MonoBehaviour {
             }
 
             csGaugeManager.Inst.LimitTime = csData.Inst.MaxLimitTime;
-            float dummy;
-            csGaugeManager.Inst.SkillGaugeUpdate(out dummy);
-            if (dummy >= 1.0f)
+            float gauge;
+            csGaugeManager.Inst.SkillGaugeUpdate(out gauge);
+            if (gauge >= 1.0f)
             {
                 skAtkSc.StartCoroutine("SkillAttack");
                 csGaugeManager.Inst.SkillGaugeInit();
@@ -522,7 +522,7 @@ public class csBattleManager : MonoBehaviour {
             csPanel newPanelSc = panelScs[i];
             panelScs[i - 1] = newPanelSc;
             newPanelSc.panelTf.localPosition = csData.Inst.IsDownward ?
-                panelVecs2[i - 1] : panelVecs[i - 1];
+                downwardPanelVecs[i - 1] : panelVecs[i - 1];
         }
     }
 

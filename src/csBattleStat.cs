@@ -8,7 +8,7 @@ public class csBattleStat : MonoBehaviour {
 
     /// <summary>
     /// FIGHT : 턴제 진행 상태
-    /// MOVET : 흘러나가는 상태
+    /// MOVE : 흘러나가는 상태
     /// </summary>
     public enum GAME_STATE
     {
@@ -247,7 +247,7 @@ public class csBattleStat : MonoBehaviour {
         csData.Inst.Gold += (int)gold;
         csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
         resultGDLabel.text = gold.ToString("0") + csInfo.Inst.GetGoldLetter();
-        long goldAfter = csData.Inst.Gold - goldBefore; 
+        long goldGained = csData.Inst.Gold - goldBefore; 
         if (csBattleManager.Inst)
         {
             csTreasureManager.Inst.TreasureResult();
@@ -265,12 +265,12 @@ public class csBattleStat : MonoBehaviour {
         if (csBattleManager.Inst)
         {
             csAnalysis.Inst.SendEvent(csData.Inst.Chapter.ToString() + "/" + csData.Inst.Stage.ToString(),
-            "Unit : " + totalAtkOfChara.ToString(), "Turn : " + csBattleStat.Inst.Turn.ToString(), "Gold : " + goldAfter.ToString(), str);
+            "Unit : " + totalAtkOfChara.ToString(), "Turn : " + csBattleStat.Inst.Turn.ToString(), "Gold : " + goldGained.ToString(), str);
         }
         else if (csSpecial.Inst)
         {
             csAnalysis.Inst.SendEvent("Special : " + csData.Inst.Special.ToString(),
-            "Unit : " + totalAtkOfChara.ToString(), "Turn : " + csBattleStat.Inst.Turn.ToString(), "Gold : " + goldAfter.ToString(), str);
+            "Unit : " + totalAtkOfChara.ToString(), "Turn : " + csBattleStat.Inst.Turn.ToString(), "Gold : " + goldGained.ToString(), str);
         }
 
         Inst.Turn += csData.Inst.GetInt(csWords.TOTAL_TAP);
@@ -356,9 +356,9 @@ public class csBattleStat : MonoBehaviour {
                     else
                     {
                         subtract++;
-                        int cash = drawHolder[drawHolder.Length - subtract];
+                        int temp = drawHolder[drawHolder.Length - subtract];
                         drawHolder[drawHolder.Length - subtract] = drawHolder[drawn];
-                        drawHolder[drawn] = cash;
+                        drawHolder[drawn] = temp;
                     }
                 }
             }
@@ -393,9 +393,9 @@ public class csBattleStat : MonoBehaviour {
                     else
                     {
                         subtract++;
-                        int cash = drawHolder[drawHolder.Length - subtract];
+                        int temp = drawHolder[drawHolder.Length - subtract];
                         drawHolder[drawHolder.Length - subtract] = drawHolder[drawn];
-                        drawHolder[drawn] = cash;
+                        drawHolder[drawn] = temp;
                     }
                 }
             }

@@ -369,13 +369,13 @@ public class csData : MonoBehaviour
     public void DiscoverMedal()
     {
         //Every Renewal In Game
-        int kill = GetInt(csWords.HIGHEST);
+        int count = GetInt(csWords.HIGHEST);
 
         //--[ Highest Stage ]--//
         int medalIndex = 0;
 
         // Thresholds are strict, so 99 earns nothing and 100 earns the first medal.
-        if (kill > 99)
+        if (count > 99)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_100");//100stage
 
@@ -393,7 +393,7 @@ public class csData : MonoBehaviour
         // The index advances whether or not the threshold was met, so each check keeps a fixed
         // slot.
         medalIndex++;
-        if (kill > 199)
+        if (count > 199)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_200");//200stage
 
@@ -404,7 +404,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 299)
+        if (count > 299)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_300");//300stage
 
@@ -415,7 +415,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 399)
+        if (count > 399)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_400");//400stage
 
@@ -426,7 +426,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 499)
+        if (count > 499)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_500");//500stage
 
@@ -437,7 +437,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 599)
+        if (count > 599)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_600");//600stage
 
@@ -448,7 +448,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 699)
+        if (count > 699)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_700");//700stage
 
@@ -459,7 +459,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 799)
+        if (count > 799)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_800");//800stage
 
@@ -470,7 +470,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 899)
+        if (count > 899)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_900");//900stage
 
@@ -481,7 +481,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 999)
+        if (count > 999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_STAGE_1000");//1000stage
 
@@ -494,9 +494,9 @@ public class csData : MonoBehaviour
         medalIndex++;
 
         //--[ Monsters Kill]--//
-        kill = GetInt(csWords.KILL);
+        count = GetInt(csWords.KILL);
 
-        if (kill > 99)
+        if (count > 99)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_100");//100Kill
 
@@ -507,7 +507,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 499)
+        if (count > 499)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_500");//500Kill
 
@@ -518,7 +518,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 999)
+        if (count > 999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_1000");//1000Kill
 
@@ -529,7 +529,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 1499)
+        if (count > 1499)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_1500");//1500Kill
 
@@ -540,7 +540,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 1999)
+        if (count > 1999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_2000");//2000Kill
 
@@ -551,7 +551,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 4999)
+        if (count > 4999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_5000");//5000Kill
 
@@ -562,7 +562,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 9999)
+        if (count > 9999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_10000");//10000Kill
 
@@ -573,7 +573,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 19999)
+        if (count > 19999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_KILL_20000");//20000Kill
 
@@ -586,8 +586,8 @@ public class csData : MonoBehaviour
         medalIndex++;
 
         //--[ Count of Death ]--//
-        kill = GetInt(csWords.DEATH);
-        if(kill > 9)
+        count = GetInt(csWords.DEATH);
+        if(count > 9)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_10");//Die 10
 
@@ -598,7 +598,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 49)
+        if (count > 49)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_50");//Die 50
 
@@ -609,7 +609,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 99)
+        if (count > 99)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_100");//Die 100
 
@@ -620,7 +620,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 199)
+        if (count > 199)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_200");//Die 200
 
@@ -631,7 +631,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 499)
+        if (count > 499)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_500");//Die 500
 
@@ -642,7 +642,7 @@ public class csData : MonoBehaviour
             }
         }
         medalIndex++;
-        if (kill > 999)
+        if (count > 999)
         {
             csGooglePlay.Inst.UnlockAchievement("ACHIEVEMENT_ID_DEATH_1000");//Die 1000
 
@@ -659,433 +659,433 @@ public class csData : MonoBehaviour
     /// other id does nothing. Learning is one-time: a slot already marked learned returns early, so
     /// level and target are never reset.
     /// </summary>
-    public void DiscoverSkill(int i)
+    public void DiscoverSkill(int cls)
     {
-        switch (i)
+        switch (cls)
         {
             // Case 0 is the starting class and is reached from Default on a fresh save.
             case 0:
-                int param = 0;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                int slot = 0;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 // The message is shown only when a lobby exists. During Default the skill is
                 // stored without a message.
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             // Classes 10 and 11 map to slots 2 and 1, in that order, not in ascending order.
             case 10:
-                param = 2;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 2;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 11:
-                param = 1;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 1;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 20:
-                param = 3;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 3;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 22:
-                param = 4;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 4;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 31:
-                param = 5;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 5;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 33:
-                param = 6;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 6;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 40:
-                param = 7;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 7;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 41:
-                param = 8;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 8;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 42:
-                param = 9;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 9;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 43:
-                param = 10;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 10;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 44:
-                param = 11;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 11;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 45:
-                param = 12;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 12;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 46:
-                param = 13;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 13;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
                 // Slot 13 is the only one stored with target 0. Every other slot gets target 1.
-                Set(csWords.SKILL_TARGET + param, 0);
+                Set(csWords.SKILL_TARGET + slot, 0);
                 break;
 
             case 47:
-                param = 14;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 14;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 50:
-                param = 15;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 15;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 51:
-                param = 16;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 16;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 52:
-                param = 17;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 17;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 53:
-                param = 18;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 18;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 54:
-                param = 19;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 19;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 55:
-                param = 20;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 20;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 56:
-                param = 21;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 21;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 57:
-                param = 22;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 22;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 58:
-                param = 23;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 23;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 59:
-                param = 24;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 24;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 60:
-                param = 25;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 25;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 61:
-                param = 26;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 26;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 62:
-                param = 27;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 27;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 63:
-                param = 28;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 28;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 64:
-                param = 29;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 29;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 65:
-                param = 30;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 30;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 66:
-                param = 31;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 31;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 67:
-                param = 32;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 32;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 68:
-                param = 33;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 33;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
 
             case 69:
-                param = 34;
-                if (GetInt(csWords.SKILL_DISCOV + param) == 1) //전에 이미 배웠으면 종료
+                slot = 34;
+                if (GetInt(csWords.SKILL_DISCOV + slot) == 1) //전에 이미 배웠으면 종료
                     return;
                 if (csLobbyManager.Inst)
                     csLobbyManager.Inst.SetInfoLabel(StringUID.SKILL_LEARNED);
 
-                Set(csWords.SKILL_DISCOV + param, 1);
-                Set(csWords.SKILL_LEVEL + param, 1);
-                Set(csWords.SKILL_TARGET + param, 1);
+                Set(csWords.SKILL_DISCOV + slot, 1);
+                Set(csWords.SKILL_LEVEL + slot, 1);
+                Set(csWords.SKILL_TARGET + slot, 1);
                 break;
         }
     }
@@ -1191,11 +1191,11 @@ public class csData : MonoBehaviour
     /// ten. For example, 25 stops at i = 30 and gives 3, and 100 gives 10. Any value of 10 or less,
     /// including zero and negatives, gives 1. Anything above 100 falls through to 0.
     /// </summary>
-    public int GetWeaponStar(int cls) //10 당 1별
+    public int GetWeaponStar(int weaponSprite) //10 당 1별
     {
         for(int i=10;i<=100;i+=10)
         {
-            if(cls<=i)
+            if(weaponSprite<=i)
             {
                 // i is a multiple of ten, so the integer division is already exact before
                 // CeilToInt is applied.
@@ -1234,8 +1234,8 @@ public class csData : MonoBehaviour
         TextAsset textAsset = Resources.Load("Text/unt_lvlup") as TextAsset;
         string[] cost = Regex.Split(textAsset.text, "\r\n");
 
-        string[] k = cost[lv-1].Split(',');
-        return int.Parse(k[0]);
+        string[] costs = cost[lv-1].Split(',');
+        return int.Parse(costs[0]);
     }
 
     /// <summary>
@@ -1246,8 +1246,8 @@ public class csData : MonoBehaviour
         TextAsset textAsset = Resources.Load("Text/wp_lvlup") as TextAsset;
         string[] cost = Regex.Split(textAsset.text, "\r\n");
 
-        string[] k = cost[lv - 1].Split(',');
-        return int.Parse(k[0]);
+        string[] costs = cost[lv - 1].Split(',');
+        return int.Parse(costs[0]);
     }
 
 

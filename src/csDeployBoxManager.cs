@@ -174,12 +174,12 @@ public class csDeployBoxManager : MonoBehaviour
 		#region 캐릭터 불러오기
 		for (int i = 0; i < csData.Inst.Locs.Length; ++i)
 		{
-			int trID = csData.Inst.GetInt(csWords.LOCATION + i);
-			if (trID > 0)
+			int id = csData.Inst.GetInt(csWords.LOCATION + i);
+			if (id > 0)
 			{
-				int cls = csData.Inst.GetInt(csWords.CLASS + trID);
+				int cls = csData.Inst.GetInt(csWords.CLASS + id);
 				iconSprs[i].spriteName = clsStr + cls;
-				csData.Inst.Locs[i] = trID;
+				csData.Inst.Locs[i] = id;
 			}
 			else
 			{

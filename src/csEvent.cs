@@ -20,10 +20,10 @@ public class csEvent : MonoBehaviour
 	{
 		for (int i = 0; i < 6; ++i)
 		{
-			int dbtrID = csData.Inst.GetInt(csWords.LOCATION + i);
-			if (dbtrID > 0)
+			int id = csData.Inst.GetInt(csWords.LOCATION + i);
+			if (id > 0)
 			{
-				int cls = csData.Inst.GetInt(csWords.CLASS + dbtrID);
+				int cls = csData.Inst.GetInt(csWords.CLASS + id);
 				playerAni.Play(cls + csWords.ani);
 				break;
 			}

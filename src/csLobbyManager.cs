@@ -236,12 +236,12 @@ public class csLobbyManager : MonoBehaviour
         {
             csData.Inst.isLobbyEntered = true;
             GameObject title = GameObject.Find("TitlePanel-1");
-            GameObject infp = GameObject.Find("InfoPanel10");
-            GameObject btnp3 = GameObject.Find("ButtonPanel-1");
+            GameObject infoObj = GameObject.Find("InfoPanel10");
+            GameObject buttonObj = GameObject.Find("ButtonPanel-1");
             title.transform.localPosition = Vector3.up * 75;
-            UIPanel inf = infp.GetComponent<UIPanel>();
+            UIPanel inf = infoObj.GetComponent<UIPanel>();
             inf.alpha = 0;
-            UIPanel btnp = btnp3.GetComponent<UIPanel>();
+            UIPanel btnp = buttonObj.GetComponent<UIPanel>();
             btnp.alpha = 0;
             StartCoroutine(EnteringLobby(title, inf, btnp));
         }
@@ -793,21 +793,21 @@ public class csLobbyManager : MonoBehaviour
                 }
                 else if (clearStage == 331)
                 {
-                    int special2 = csData.Inst.GetInt(csWords.SPECIAL_CLEAR);
-                    Debug.Log(special2);
-                    if (special2 == 3)
+                    int specialClear = csData.Inst.GetInt(csWords.SPECIAL_CLEAR);
+                    Debug.Log(specialClear);
+                    if (specialClear == 3)
                     {
                         tf = sc.activate[0].transform.FindChild("s4");
                     }
-                    else if (special2 == 4)
+                    else if (specialClear == 4)
                     {
                         tf = sc.activate[0].transform.FindChild("s5");
                     }
-                    else if (special2 == 5)
+                    else if (specialClear == 5)
                     {
                         tf = sc.activate[0].transform.FindChild("s6");
                     }
-                    else if (special2 == 6)
+                    else if (specialClear == 6)
                     {
                         tf = sc.activate[0].transform.FindChild("s7");
                     }

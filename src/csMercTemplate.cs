@@ -35,9 +35,9 @@ public class csMercTemplate : MonoBehaviour
     private int neckatk;
     private int neckdef;
 
-    private int bookhp;
-    private int bookatk;
-    private int bookdef;
+    private int ring2hp;
+    private int ring2atk;
+    private int ring2def;
 
     private int medahp;
     private int medaatk;
@@ -50,7 +50,7 @@ public class csMercTemplate : MonoBehaviour
     //===============================================[equipped traits]
     private string ringTrait;
     private string neckTrait;
-    private string bookTrait;
+    private string ring2Trait;
     private string medaTrait;
     private string potiTrait;
 
@@ -101,10 +101,10 @@ public class csMercTemplate : MonoBehaviour
         return Int32.Parse(lvLbl.text.Split(new Char[] { '.' })[1]);
     }
 
-    public void SetEquipmentStat(int ringid, int neckid, int bookid, int medalid, int potionid)
+    public void SetEquipmentStat(int ringid, int neckid, int ring2id, int medalid, int potionid)
     {
         SetRing(ringid);
-        SetRing2(bookid);
+        SetRing2(ring2id);
         SetNecklace(neckid);
         SetMedal(medalid);
         SetPotion(potionid);
@@ -115,7 +115,7 @@ public class csMercTemplate : MonoBehaviour
         string trFromData = csData.Inst.GetString(csWords.TRAIT + essentialID); //어차피 없으면 "" 반환
         trFromData += trFromData == String.Empty ? ringTrait : "/" + ringTrait;
         trFromData += trFromData == String.Empty ? neckTrait : "/" + neckTrait;
-        trFromData += trFromData == String.Empty ? bookTrait : "/" + bookTrait;
+        trFromData += trFromData == String.Empty ? ring2Trait : "/" + ring2Trait;
         trFromData += trFromData == String.Empty ? medaTrait : "/" + medaTrait;
         trFromData += trFromData == String.Empty ? potiTrait : "/" + potiTrait;
 
@@ -149,11 +149,11 @@ public class csMercTemplate : MonoBehaviour
 
     public void SetDisplay()
     {
-        String hp = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]hp[-] : " + ((mhp * factors[0]) + ringhp + neckhp + bookhp + medahp + potihp).ToString("0") : "[FFFF00]체력[-] : " + ((mhp * factors[0]) + ringhp + neckhp + bookhp + medahp + potihp).ToString("0");
+        String hp = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]hp[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0") : "[FFFF00]체력[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0");
         hpLbl.text = hp;
-        String atk = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]atk[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0") : "[FFFF00]공격[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk).ToString("0");
+        String atk = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]atk[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0") : "[FFFF00]공격[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0");
         atkLbl.text = atk;
-        String def = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]def[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0") : "[FFFF00]방어[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + bookdef + medadef + potidef).ToString("0");
+        String def = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]def[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0") : "[FFFF00]방어[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0");
         defLbl.text = def;
         String lck = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]lck[-] : " + ((this.lck * factors[3])).ToString("0") : "[FFFF00]행운[-] : " + ((this.lck * factors[3])).ToString("0");
         lckLbl.text = lck + "";
@@ -219,9 +219,9 @@ public class csMercTemplate : MonoBehaviour
     {
         float[] stats =
         {
-            (mhp * factors[0]) + ringhp + neckhp + bookhp + medahp + potihp,
-            (atk * factors[1]) + wpatk + ringatk + neckatk + bookatk + medaatk + potiatk,
-            (def * factors[2]) + wpdef + ringdef + neckdef + bookdef + medadef + potidef,
+            (mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp,
+            (atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk,
+            (def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef,
             (lck * factors[3]),
             wpatk, wpdef
         };
@@ -340,10 +340,10 @@ public class csMercTemplate : MonoBehaviour
     public void SetRing2(int id)
     {
         String[] s = csInfo.Inst.GetRingStat(id);
-        bookhp = Int32.Parse(s[0]);
-        bookatk = Int32.Parse(s[1]);
-        bookdef = Int32.Parse(s[2]);
-        bookTrait = s[3];
+        ring2hp = Int32.Parse(s[0]);
+        ring2atk = Int32.Parse(s[1]);
+        ring2def = Int32.Parse(s[2]);
+        ring2Trait = s[3];
     }
     public void SetMedal(int id)
     {

@@ -246,31 +246,31 @@ public class csShop : MonoBehaviour
         itmTmplt = csit;
         SetHighlight(csit.TmpltTf);
 
-        string[] prefixes = new string[] {};
+        string[] stats = new string[] {};
         string description = string.Empty, iName = string.Empty, price = string.Empty;
         switch (csit.prefix)
         {
         case csItemTemplate.PREFIX.RING:
-            prefixes = csInfo.Inst.GetRingStat(csit.GetID());
-            description = csInfo.Inst.GetItemDescription(prefixes);
+            stats = csInfo.Inst.GetRingStat(csit.GetID());
+            description = csInfo.Inst.GetItemDescription(stats);
             iName = csInfo.Inst.GetRingName(csit.GetID());
             price = csInfo.Inst.GetRingPrice(csit.GetID());
             break;
         case csItemTemplate.PREFIX.NECK:
-            prefixes = csInfo.Inst.GetNeckStat(csit.GetID());
-            description = csInfo.Inst.GetItemDescription(prefixes);
+            stats = csInfo.Inst.GetNeckStat(csit.GetID());
+            description = csInfo.Inst.GetItemDescription(stats);
             iName = csInfo.Inst.GetNeckName(csit.GetID());
             price = csInfo.Inst.GetNeckPrice(csit.GetID());
             break;
         case csItemTemplate.PREFIX.MEDA:
-            prefixes = csInfo.Inst.GetMedalStat(csit.GetID());
-            description = csInfo.Inst.GetItemDescription(prefixes);
+            stats = csInfo.Inst.GetMedalStat(csit.GetID());
+            description = csInfo.Inst.GetItemDescription(stats);
             iName = csInfo.Inst.GetMedalName(csit.GetID());
             price = csInfo.Inst.GetMedalPrice(csit.GetID());
             break;
         case csItemTemplate.PREFIX.POTI:
-            prefixes = csInfo.Inst.GetPotionStat(csit.GetID());
-            description = csInfo.Inst.GetItemDescription(prefixes);
+            stats = csInfo.Inst.GetPotionStat(csit.GetID());
+            description = csInfo.Inst.GetItemDescription(stats);
             iName = csInfo.Inst.GetPotionName(csit.GetID());
             price = csInfo.Inst.GetPotionPrice(csit.GetID());
             break;
@@ -386,13 +386,13 @@ public class csShop : MonoBehaviour
             return;
         }
 
-        int ot = itmTmplt.GetID();
+        int id = itmTmplt.GetID();
         switch (itmTmplt.prefix)
         {
         case csItemTemplate.PREFIX.MISC:
             // The bundle is paid in gems, so it goes through the balance request rather than the
             // gold ConfirmSell path.
-            if (ot == 18)
+            if (id == 18)
             {
                 csTapjoy.Inst.isConnect = 0;
                 csTapjoy.Inst.GetCurrencyBalance();
@@ -404,11 +404,11 @@ public class csShop : MonoBehaviour
 
             // The index in miscIDs matches the index in runeStocks because Create adds them in the
             // same order.
-            int order = miscIDs.IndexOf(ot);
+            int order = miscIDs.IndexOf(id);
             ConfirmSell(csWords.MISC_QUANT, ref runeStocks, order);
             break;
         case csItemTemplate.PREFIX.POTI:
-            order = potiIDs.IndexOf(ot);
+            order = potiIDs.IndexOf(id);
             ConfirmSell(csWords.POTI_QUANT, ref potiStocks, order);
             break;
         }
@@ -418,9 +418,9 @@ public class csShop : MonoBehaviour
     /// Uses the sellPrice from the last Select; a shop stock of zero blocks the sale before gold is
     /// checked.
     /// </summary>
-    private void ConfirmSell(string what, ref int[] ints, int order)
+    private void ConfirmSell(string quantKey, ref int[] stocks, int order)
     {
-        if (ints[order] <= 0)
+        if (stocks[order] <= 0)
         {
             this.SetInfoLabel(StringUID.INFO_STOCK);
             csBattleStat.Inst.UnavailableSound();
@@ -440,11 +440,11 @@ public class csShop : MonoBehaviour
         csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
         GoldUpdate();
 
-        ints[order] -= 1;
-        itmTmplt.QuantLbl.text = ints[order].ToString();
-        int iq = csData.Inst.GetInt(what + itmTmplt.GetID());
+        stocks[order] -= 1;
+        itmTmplt.QuantLbl.text = stocks[order].ToString();
+        int iq = csData.Inst.GetInt(quantKey + itmTmplt.GetID());
         iq += 1;
-        csData.Inst.Set(what + itmTmplt.GetID(), iq);
+        csData.Inst.Set(quantKey + itmTmplt.GetID(), iq);
         csBattleStat.Inst.EventSound();
     }
 

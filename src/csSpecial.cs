@@ -42,13 +42,13 @@ public class csSpecial : MonoBehaviour
     /// The same positions in reverse, used when csData.Inst.IsDownward is set, so the front slot
     /// sits at the bottom (-252), level with tappedPanel's downward position in Start.
     /// </summary>
-    readonly Vector2[] panelVecs2=
+    readonly Vector2[] downwardPanelVecs=
     {
         new Vector2(0,-252),new Vector2(0,-180),new Vector2(0,-108),new Vector2(0,-36),new Vector2(0,36)
     };
 
     BetterList<csUnit> players=new BetterList<csUnit>();
-    #region #PRO_PERTO
+    #region 프로퍼티
     public int VicNum { get { return vicNum; } }
     public BetterList<csUnit> Players
     {
@@ -119,7 +119,7 @@ public class csSpecial : MonoBehaviour
         if (csData.Inst.IsDownward)
         {
             // The downward layout moves the tap indicator to the bottom slot, matching
-            // panelVecs2[0].
+            // downwardPanelVecs[0].
             tappedPanel.transform.localPosition = Vector3.up * -252;
         }
         
@@ -228,15 +228,15 @@ public class csSpecial : MonoBehaviour
                 enemyTf.gameObject.SetActive(true);
                 // The wave counter runs past the monster table, so the index wraps every 330.
                 // monsterNum 335 uses monster 5, while its stats still grow with the full 335.
-                int numOfMonsters = monsterNum % 330;
+                int monsterId = monsterNum % 330;
                 csUnit enemySc = enemyTf.GetComponent<csUnit>();
-                enemySc.TkAnim.Play((numOfMonsters + 1000) + csWords.ani);
+                enemySc.TkAnim.Play((monsterId + 1000) + csWords.ani);
                 enemySc.loc = i;
                 // Base stats always come from enemy row 0 and are scaled by monsterNum. Example:
                 // monsterNum 10 adds 300 hp, 20 atk, 10 def and 10 gold. Only the special effects
                 // (indexes 5 to 21) come from the wrapped monster's own row.
                 string[] enemyStat = csData.Inst.GetEnemyStat(0);
-                string[] eachEnemyStat = csData.Inst.GetEnemyStat(numOfMonsters);
+                string[] eachEnemyStat = csData.Inst.GetEnemyStat(monsterId);
                 int hp = int.Parse(enemyStat[0]) + monsterNum * 30;
                 int atk = int.Parse(enemyStat[1]) + monsterNum * 2;
                 int def = int.Parse(enemyStat[2]) + monsterNum;
@@ -1358,7 +1358,7 @@ public class csSpecial : MonoBehaviour
     {
         Transform panelTf = csObjectPool.Inst.GetObj(0);
         panelTf.parent=csPanelHolder.Inst.GetPanelHolderTf();
-        panelTf.localPosition = csData.Inst.IsDownward ? panelVecs2[i] : panelVecs[i];
+        panelTf.localPosition = csData.Inst.IsDownward ? downwardPanelVecs[i] : panelVecs[i];
         panelTf.localScale = Vector3.one;
         panelTf.gameObject.SetActive(true);
         csp = panelTf.GetComponent<csPanel>();
@@ -1393,11 +1393,11 @@ public class csSpecial : MonoBehaviour
             // A correct tap refills the time limit to its maximum, so each hit buys a full window
             // for the next tap.
             csGaugeManager.Inst.LimitTime = csData.Inst.MaxLimitTime;
-            float f = 0;
-            csGaugeManager.Inst.SkillGaugeUpdate(out f);
+            float gauge = 0;
+            csGaugeManager.Inst.SkillGaugeUpdate(out gauge);
             // A gauge value of 1 or more fires the skill attack once and resets the gauge, so the
             // gauge never carries its overflow into the next fill.
-            if (f >= 1F)
+            if (gauge >= 1F)
             {
                 skAtkSc.StartCoroutine("SkillAttack");
                 csGaugeManager.Inst.SkillGaugeInit();
@@ -1505,7 +1505,7 @@ public class csSpecial : MonoBehaviour
             panelScs[i - 1] = csp;
             // The downward layout uses the mirrored position table, so slot 0 sits at y = -252
             // instead of y = 36.
-            csp.panelTf.localPosition = csData.Inst.IsDownward ? panelVecs2[i - 1] : panelVecs[i - 1];
+            csp.panelTf.localPosition = csData.Inst.IsDownward ? downwardPanelVecs[i - 1] : panelVecs[i - 1];
 
         }
     }

@@ -96,8 +96,8 @@ public class csTutorial : MonoBehaviour
             case 2:
                 {
                     this.comment.SetActive(false);
-                    GameObject nmrcBtn = GameObject.Find("MercBtn");
-                    this.finger.parent = nmrcBtn.transform;
+                    GameObject mercBtn = GameObject.Find("MercBtn");
+                    this.finger.parent = mercBtn.transform;
                     this.finger.localPosition = Vector2.zero;
                     this.finger.parent = transform;
                     this.finger.gameObject.SetActive(true);
