@@ -1,5 +1,5 @@
 /// <summary>
-/// ENGLISH must stay 0: some lines compare the language with 0.
+/// The values are the columns of the word tables (Linguist, csInfo): ENGLISH 0, KOREAN 1.
 /// </summary>
 public enum LanguageUID
 {

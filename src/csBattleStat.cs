@@ -136,7 +136,6 @@ public class csBattleStat : MonoBehaviour {
         }
     }
 	public LeanTweenType easeMoveType = LeanTweenType.linear;
-    static Dictionary<string, int> tu;
     void Awake()
     {
         GameObject g = GameObject.FindWithTag("Destroy");
@@ -244,7 +243,7 @@ public class csBattleStat : MonoBehaviour {
 
         csData.Inst.DiscoverMedal();
 
-        csData.Inst.Gold += (int)gold;
+        csData.Inst.Gold += gold;
         csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
         resultGDLabel.text = gold.ToString("0") + csInfo.Inst.GetGoldLetter();
         long goldGained = csData.Inst.Gold - goldBefore; 
@@ -339,19 +338,14 @@ public class csBattleStat : MonoBehaviour {
                 {
                     if (subtract == 6)
                     {
-                        int playerCount = 0;
                         for (int i = 6; i < drawHolder.Length * 2; i++)
                         {
                             if (csGrid.Inst.GridUnits[i])
                             {
-                                playerCount++;
                                 return i;
                             }
                         }
-                        if (playerCount == 0)
-                        {
-                            return -1;
-                        }
+                        return -1;
                     }
                     else
                     {
@@ -377,7 +371,6 @@ public class csBattleStat : MonoBehaviour {
                 {
                     if (subtract == 6)
                     {
-                        int enemyCount = 0;
                         for (int i = 0; i < drawHolder.Length; i++)
                         {
                             if (csGrid.Inst.GridUnits[i])
@@ -385,10 +378,7 @@ public class csBattleStat : MonoBehaviour {
                                 return i;
                             }
                         }
-                        if (enemyCount == 0)
-                        {
-                            return -1;
-                        }
+                        return -1;
                     }
                     else
                     {

@@ -10,8 +10,8 @@ public class csBattleTutorial : MonoBehaviour {
 		// Pausing with timeScale 0 halts scaled time until Continue restores it; Continue also
 		// records completion and returns the state to MOVE.
 		Time.timeScale = 0;
-		// Language index 0 shows the English hint; any other value shows Korean.
-		tutorLbl.text = (Linguist.Inst.currentLanguage == 0) ?
+		// English shows the English hint; any other language shows Korean.
+		tutorLbl.text = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH) ?
 			"Read this information to help you defeat the monster king!" :
 			"허허 어쩌다보니 여기까지 따라 왔군\r\n도움되는 내용을 좀 적어봤네\r\n스킬 게이지는 콤보로 채울 수 있네\r\n건투를 비네";
 	}

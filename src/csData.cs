@@ -75,7 +75,7 @@ public class csData : MonoBehaviour
     /// <summary>
     /// Starts at 4 and lives only in memory. Nothing shown saves or reloads it.
     /// </summary>
-    ObscuredInt maxSellSword = (ObscuredInt)4;
+    ObscuredInt maxSellSword = 4;
 
     public int[] Locs
     {
@@ -263,8 +263,8 @@ public class csData : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        maxChar = (ObscuredInt)GetInt(csWords.MAX_CHAR);
-        gold = (ObscuredLong)GetLong(csWords.GOLD);
+        maxChar = GetInt(csWords.MAX_CHAR);
+        gold = GetLong(csWords.GOLD);
 
         // Any nonzero stored value counts as muted or downward.
         IsSFXMute = GetInt(csWords.SFX) == 0 ? false : true;
@@ -1197,9 +1197,7 @@ public class csData : MonoBehaviour
         {
             if(weaponSprite<=i)
             {
-                // i is a multiple of ten, so the integer division is already exact before
-                // CeilToInt is applied.
-                return Mathf.CeilToInt(i / 10);
+                return i / 10;
             }
         }
         return 0;

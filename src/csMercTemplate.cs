@@ -149,14 +149,14 @@ public class csMercTemplate : MonoBehaviour
 
     public void SetDisplay()
     {
-        String hp = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]hp[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0") : "[FFFF00]체력[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0");
+        String hp = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]hp[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0") : "[FFFF00]체력[-] : " + ((mhp * factors[0]) + ringhp + neckhp + ring2hp + medahp + potihp).ToString("0");
         hpLbl.text = hp;
-        String atk = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]atk[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0") : "[FFFF00]공격[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0");
+        String atk = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]atk[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0") : "[FFFF00]공격[-] : " + ((this.atk * factors[1]) + wpatk + ringatk + neckatk + ring2atk + medaatk + potiatk).ToString("0");
         atkLbl.text = atk;
-        String def = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]def[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0") : "[FFFF00]방어[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0");
+        String def = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]def[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0") : "[FFFF00]방어[-] : " + ((this.def * factors[2]) + wpdef + ringdef + neckdef + ring2def + medadef + potidef).ToString("0");
         defLbl.text = def;
-        String lck = (Int32)Linguist.Inst.currentLanguage == 0 ? "[FFFF00]lck[-] : " + ((this.lck * factors[3])).ToString("0") : "[FFFF00]행운[-] : " + ((this.lck * factors[3])).ToString("0");
-        lckLbl.text = lck + "";
+        String lck = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "[FFFF00]lck[-] : " + ((this.lck * factors[3])).ToString("0") : "[FFFF00]행운[-] : " + ((this.lck * factors[3])).ToString("0");
+        lckLbl.text = lck;
     }
 
     public float[] SetMultiplyFactor()

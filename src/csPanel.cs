@@ -45,7 +45,7 @@ public class csPanel : MonoBehaviour
             unitIcons[a].spriteName = "ch_" + playerScs[0].classID;
             unitIcons[b].gameObject.SetActive(true);
             unitIcons[b].spriteName = "ch_" + playerScs[1].classID;
-            if ((int)a < 1)
+            if (a < 1)
             {
                 unitIcons[a + 2].gameObject.SetActive(false);
                 unitIcons[b + 2].gameObject.SetActive(false);
@@ -62,7 +62,7 @@ public class csPanel : MonoBehaviour
             unitIcons[a].gameObject.SetActive(true);
             unitIcons[a].spriteName = "ch_" + playerScs[0].classID;
             unitIcons[b].gameObject.SetActive(false);
-            if ((int)a < 1)
+            if (a < 1)
             {
                 unitIcons[a + 2].gameObject.SetActive(false);
                 unitIcons[b + 2].gameObject.SetActive(false);

@@ -22,8 +22,6 @@ public class csPay : MonoBehaviour
         }
     }
 
-    private static Dictionary<String, Int32> tv = null;
-
     private void OnProductPurchased(BillingResult result)
     {
         if (result.isSuccess)
@@ -32,8 +30,8 @@ public class csPay : MonoBehaviour
         }
         else
         {
-            String title=(Int32)Linguist.Inst.currentLanguage == 0 ? "ERROR" : "에러";
-            String message = (Int32)Linguist.Inst.currentLanguage == 0 ? "Product Purchase Failed" : "아이템 구입에 실패했습니다";
+            String title=Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "ERROR" : "에러";
+            String message = Linguist.Inst.currentLanguage == LanguageUID.ENGLISH ? "Product Purchase Failed" : "아이템 구입에 실패했습니다";
             AndroidMessage.Create(title, message);
         }
     }
@@ -71,7 +69,7 @@ public class csPay : MonoBehaviour
         csTapjoy.Inst.AwardCurrency(gemCount);
         SA_Singleton<AndroidInAppPurchaseManager>.Instance.Consume(purchase.SKU);
 
-        GoogleProductTemplate gpro = SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails(purchase.SKU);
+        SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails(purchase.SKU);
     }
 
     private void OnProductConsumed(BillingResult result)

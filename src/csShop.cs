@@ -21,7 +21,7 @@ public class csShop : MonoBehaviour
         {
             if (inst == null)
             {
-                inst = FindObjectOfType<csShop>() as csShop;
+                inst = FindObjectOfType<csShop>();
             }
             return inst;
         }

@@ -85,7 +85,7 @@ public class csUnit : MonoBehaviour
         coin.gameObject.SetActive(true);
         if (--bs.NumOfEnemy == 0)
         {
-            MonoBehaviour ctl = csBattleManager.Inst ? (MonoBehaviour)csBattleManager.Inst : csSpecial.Inst;
+            MonoBehaviour ctl = csBattleManager.Inst ? csBattleManager.Inst : csSpecial.Inst;
             ctl.StartCoroutine("MoveForward");
         }
     }
