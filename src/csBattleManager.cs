@@ -500,7 +500,7 @@ public class csBattleManager : MonoBehaviour {
             {
                 continue;
             }
-            Attack(1, csGrid.Inst.GridUnits[i]);
+            Attack((int)csUnit.POSITION.ENEMY, csGrid.Inst.GridUnits[i]);
             yield return 2;
         }
     }
@@ -510,7 +510,7 @@ public class csBattleManager : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         for (int i = 0; i < panelSc.playerScs.size; i++)
         {
-            Attack(0, panelSc.playerScs[i]);
+            Attack((int)csUnit.POSITION.PLAYER, panelSc.playerScs[i]);
             yield return new WaitForEndOfFrame();
         }
     }

@@ -324,7 +324,7 @@ public class csBattleStat : MonoBehaviour {
     {
         int subtract = 0;
         int drawn;
-        if (pORe == 0)
+        if (pORe == (int)csUnit.POSITION.PLAYER)
         {
             while (true)
             {

@@ -140,9 +140,8 @@ public class csDeployBoxManager : MonoBehaviour
 			{
 				return;
 			}
-			// A hero may occupy only one slot; this scan covers six slots, which assumes Locs has
-			// at least that length.
-			for (int i = 0; i < 6; ++i)
+			// A hero may occupy only one slot.
+			for (int i = 0; i < csData.Inst.Locs.Length; ++i)
 			{
 				if (csData.Inst.Locs[i] == essentialID)
 				{

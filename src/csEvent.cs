@@ -18,7 +18,7 @@ public class csEvent : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		for (int i = 0; i < 6; ++i)
+		for (int i = 0; i < csData.Inst.Locs.Length; ++i)
 		{
 			int id = csData.Inst.GetInt(csWords.LOCATION + i);
 			if (id > 0)
