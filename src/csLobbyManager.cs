@@ -863,9 +863,9 @@ public class csLobbyManager : MonoBehaviour
         {
             clr = 7;
         }
-        for (int i1 = 0; i1 < clr; i1++)
+        for (int i = 0; i < clr; i++)
         {
-            dungeonLocks[i1].SetActive(false);
+            dungeonLocks[i].SetActive(false);
         }
 
         dungeonStageBox.gameObject.SetActive(true);
@@ -903,9 +903,9 @@ public class csLobbyManager : MonoBehaviour
         {
             clr = 7;
         }
-        for (int i1 = 0; i1 < clr; i1++)
+        for (int i = 0; i < clr; i++)
         {
-            locks[i1].SetActive(false);
+            locks[i].SetActive(false);
         }
 
         stageBox.gameObject.SetActive(true);

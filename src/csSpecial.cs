@@ -522,10 +522,10 @@ public class csSpecial : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                Vector2 touchO = Camera.main.ScreenToViewportPoint(Input.GetTouch(0).position);
-                if (touchO.y > 0.7F)
+                Vector2 vp = Camera.main.ScreenToViewportPoint(Input.GetTouch(0).position);
+                if (vp.y > 0.7F)
                     return;
-                if (touchO.x < 0.5F)
+                if (vp.x < 0.5F)
                     ExecuteBlock(csPanel.BLOCKLOC.LEFT);
                 else
                     ExecuteBlock(csPanel.BLOCKLOC.RIGHT);
